@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing to Bullet; it exists as its own component type.
+/// </summary>
+public class Fire4 : Bullet {
+	
+}
