@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public static class ActionScenes
+{
+	public static void Register()
+	{
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public static class MenuScenes
+{
+	public static void Register()
+	{
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public static class MgbPrefab
+{
+	public static void Register()
+	{
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public static class TheaterScenes
+{
+	public static void Register()
+	{
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public static class UnitPrefabs
+{
+	public static void Register()
+	{
+	}
+}
