@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 // Registers every scene and prefab the scripts ask for, and points Application.dataPath at src/.
@@ -21,7 +23,9 @@ public static class Game
 
 	public static string RepoRoot()
 	{
-		foreach (var start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
+		var built = typeof(Game).Assembly.GetCustomAttributes(typeof(AssemblyMetadataAttribute), false)
+			.Cast<AssemblyMetadataAttribute>().First(a => a.Key == "RepoRoot").Value;
+		foreach (var start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory, built })
 			for (var d = new DirectoryInfo(start); d != null; d = d.Parent)
 				if (File.Exists(Path.Combine(d.FullName, "src", "Assembly-CSharp.csproj"))) return d.FullName;
 		throw new DirectoryNotFoundException("no src/Assembly-CSharp.csproj above " + Directory.GetCurrentDirectory());
