@@ -10,7 +10,7 @@ public class MainSystem : MonoBehaviour {
 	Methia methia;
 	
 	[SerializeField]
-	CaptureMachine machine;
+	SimpleCapture machine;
 	
 	
 	void Awake()
