@@ -106,13 +106,47 @@ public class SimpleMGB : MonoBehaviour
 
 	private void CalcWidthMap()
 	{
+		int vInv;
+		float center = CalcWidthMap(widthMapSrc, sideMapSrc, pattern, out vInv, out wcs, out wcs2);
+		Texture2D widthMap = new Texture2D(1, widthMapSrc.height);
+		Texture2D openMap = new Texture2D(1, widthMapSrc.height);
+		float _Ratio = 1f;
+		widthMap.SetPixels(wcs);
+		widthMap.Apply();
+		openMap.SetPixels(wcs2);
+		openMap.Apply();
+		// Outer sorts 2 * depth above inner: 30 versus 10 at depth 10.
+		outerRenderer.sortingOrder = depth + 20;
+		innerRenderer.sortingOrder = -depth + 20;
+		outerRenderer.material.SetTexture("_FrontTex", front);
+		innerRenderer.material.SetTexture("_FrontTex", front);
+		outerRenderer.material.SetTexture("_BackTex", back);
+		innerRenderer.material.SetTexture("_BackTex", back);
+		outerRenderer.material.SetFloat("_Center", center);
+		innerRenderer.material.SetFloat("_Center", center);
+		outerRenderer.material.SetTexture("_WidthMap", widthMap);
+		innerRenderer.material.SetTexture("_WidthMap", widthMap);
+		outerRenderer.material.SetTexture("_OpenMap", openMap);
+		innerRenderer.material.SetTexture("_OpenMap", openMap);
+		outerRenderer.material.SetFloat("_Ratio", _Ratio);
+		innerRenderer.material.SetFloat("_Ratio", _Ratio);
+		outerRenderer.material.SetInt("_Rank", depth);
+		innerRenderer.material.SetInt("_Rank", -depth);
+		outerRenderer.material.SetInt("_VINV", vInv);
+		innerRenderer.material.SetInt("_VINV", vInv);
+	}
+
+	/// <summary>
+	/// The width and open maps' rows from a width picture and an optional side picture; returns the
+	/// cylinder's centre. MGB's cloth reads its maps by the same rule.
+	/// </summary>
+	public static float CalcWidthMap(Texture2D widthMapSrc, Texture2D sideMapSrc, CylPattern pattern, out int vInv, out Color[] wcs, out Color[] wcs2)
+	{
 		Color[] pixels = widthMapSrc.GetPixels();
 		Color[] sidePixels = null;
-		int vInv = 0;
+		vInv = 0;
 		int width = widthMapSrc.width;
 		int height = widthMapSrc.height;
-		Texture2D widthMap = new Texture2D(1, height);
-		Texture2D openMap = new Texture2D(1, height);
 		float center = 0.5f;
 		bool isArm = false;
 		switch (pattern)
@@ -202,30 +236,7 @@ public class SimpleMGB : MonoBehaviour
 				}
 			}
 		}
-		float _Ratio = 1f;
-		widthMap.SetPixels(wcs);
-		widthMap.Apply();
-		openMap.SetPixels(wcs2);
-		openMap.Apply();
-		// Outer sorts 2 * depth above inner: 30 versus 10 at depth 10.
-		outerRenderer.sortingOrder = depth + 20;
-		innerRenderer.sortingOrder = -depth + 20;
-		outerRenderer.material.SetTexture("_FrontTex", front);
-		innerRenderer.material.SetTexture("_FrontTex", front);
-		outerRenderer.material.SetTexture("_BackTex", back);
-		innerRenderer.material.SetTexture("_BackTex", back);
-		outerRenderer.material.SetFloat("_Center", center);
-		innerRenderer.material.SetFloat("_Center", center);
-		outerRenderer.material.SetTexture("_WidthMap", widthMap);
-		innerRenderer.material.SetTexture("_WidthMap", widthMap);
-		outerRenderer.material.SetTexture("_OpenMap", openMap);
-		innerRenderer.material.SetTexture("_OpenMap", openMap);
-		outerRenderer.material.SetFloat("_Ratio", _Ratio);
-		innerRenderer.material.SetFloat("_Ratio", _Ratio);
-		outerRenderer.material.SetInt("_Rank", depth);
-		innerRenderer.material.SetInt("_Rank", -depth);
-		outerRenderer.material.SetInt("_VINV", vInv);
-		innerRenderer.material.SetInt("_VINV", vInv);
+		return center;
 	}
 
 	private Mesh m;
