@@ -55,9 +55,6 @@ public class Methia : Lives {
 		yield return StartCoroutine(mOperator.LoadMotion(motionPath + "_00_standardSet.json"));
 		loaded = true;
 	}
-	void Awake(){
-		Run("suzuranV2");
-	}
 	public void Run(string kore){
 		folderName = kore;
 		StartCoroutine(LoadMethod());
