@@ -337,6 +337,7 @@ public class Tz3EnemyManager : MonoBehaviour {
             tora.transform.SetParent(transform);
             tora.transform.localScale = new Vector3(1, 1, 1);
             tora.gameObject.SetActive(true);
+            tora.haveItem = kore.item;
             tora.SetXY(kore.x + kore.y * 9, true);
             // The fixed spot is set first, so when r is true EnemyMove picks from the whole board.
             if (kore.r) EnemyMove(tora, true);
