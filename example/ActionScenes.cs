@@ -32,6 +32,8 @@ public static class ActionScenes
 		var center = Build.Obj("Center", back.transform);
 		Build.Add<BackWalker>(back, "air", back.AddComponent<AudioSource>(), "center", center.transform,
 			"renderer", Build.Quad("Skin", center.transform).GetComponent<MeshRenderer>());
+		var tube = center.GetComponentInChildren<MeshFilter>();
+		Build.Add<MakeBB>(tube.gameObject, "ko", tube);
 	}
 
 	// the older character: fire shots and a plain bullet, a burning rush hit box and four flame quads

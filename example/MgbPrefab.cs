@@ -11,7 +11,10 @@ public static class MgbPrefab
 		EngineHost.RegisterPrefab("MGBMaster", Master);
 		EngineHost.RegisterScene("EditorRoom", () =>
 		{
-			Build.MainCamera();
+			// the camera's image effect, and a second camera that renders the "Changer" shaders into its texture
+			var cam = Build.MainCamera();
+			var rkr = Build.Add<RKR>(cam.gameObject, "effectMat", Build.Mat("MGB/RKR"));
+			Build.Add<OtherCameraWork>(Build.Obj("SubCamera", cam.transform).AddComponent<Camera>().gameObject, "targetIE", rkr, "adderV", Shader.Find("MGB/AdderV"));
 			var op = (GameObject)Object.Instantiate(Resources.Load("MGBMaster"));
 			op.name = "MGBMaster";
 			Build.Add<EditorRoom>(Build.Obj("EditorRoom"), "mOperator", op.GetComponent<MGBOperator>());

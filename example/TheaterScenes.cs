@@ -85,7 +85,7 @@ public static class TheaterScenes
 		var head = Quad("Head", rot2.transform, 0, 0.9f);
 		Add<TRE>(g, "talkOffset", new Vector3(0.2f, 0.9f, 0), "sideTalkOffset", new Vector3(0.4f, 0.5f, 0),
 			"myRenderer", head.GetComponent<MeshRenderer>(), "masterRot", master.transform, "masRot2", rot2.transform,
-			"uwaago", Quad("Uwaago", rot2.transform, 0, 1.05f).transform, "sitaago", Quad("Sitaago", rot2.transform, 0, 0.75f).transform);
+			"uwaago", UnitPrefabs.Jaw(Quad("Uwaago", rot2.transform, 0, 1.05f), false), "sitaago", UnitPrefabs.Jaw(Quad("Sitaago", rot2.transform, 0, 0.75f), true));
 		return g;
 	}
 }

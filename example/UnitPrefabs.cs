@@ -49,6 +49,7 @@ public static class UnitPrefabs
 		var visual = Build.Quad("Visual", g.transform);
 		Build.Add<Tz3VisualAction>(visual, "order", 3, "pattern", Enum.Parse(typeof(Tz3VisualAction).GetNestedType("Pattern", System.Reflection.BindingFlags.NonPublic), "Flow"));
 		if (name == "Zunu") Build.Add<ZunuAnime>(visual, "myRenderer", visual.GetComponent<MeshRenderer>());
+		Look(name, visual);
 		if (name == "Stigma" || name == "nISq" || name == "Zunu" || name == "TRE")
 		{
 			var a = Build.Obj("Actor", g.transform);
@@ -58,7 +59,7 @@ public static class UnitPrefabs
 			{
 				var master = Build.Obj("Master", a.transform);
 				actor = Build.Add<TRE>(a, "myRenderer", visual.GetComponent<MeshRenderer>(), "masterRot", master.transform,
-					"sitaago", Build.Obj("Sitaago", master.transform).transform, "uwaago", Build.Obj("Uwaago", master.transform).transform,
+					"sitaago", Jaw(Build.Obj("Sitaago", master.transform), true), "uwaago", Jaw(Build.Obj("Uwaago", master.transform), false),
 					"masRot2", Build.Obj("MasRot2", master.transform).transform);
 			}
 			else actor = a.AddComponent<Actor>();
@@ -67,11 +68,42 @@ public static class UnitPrefabs
 		return g;
 	}
 
+	// the looks of the units that have their own: parts under the visual, blank art (Ovalizer's cube has 24 corners)
+	static void Look(string name, GameObject visual)
+	{
+		var v = visual.transform;
+		Func<string, Transform, Renderer> part = (n, p) => Build.Quad(n, p).GetComponent<MeshRenderer>();
+		if (name == "Coco") Build.Add<Coco>(visual, "visual", part("Body", v));
+		if (name == "Mold") Build.Add<Mold>(visual, "fire1", part("Fire1", v), "fire2", part("Fire2", v), "fire3", part("Fire3", v));
+		if (name == "Ovalizer")
+		{
+			var body = Build.Quad("Body", v);
+			body.GetComponent<MeshFilter>().sharedMesh = new Mesh { vertices = new Vector3[24] };
+			Build.Add<Ovalizer>(body, "myFilter", body.GetComponent<MeshFilter>(), "myRenderer", body.GetComponent<MeshRenderer>());
+		}
+		if (name != "Lycorita") return;
+		var look = Build.Obj("Look", v);
+		var cyl = Build.Obj("Body", look.transform).transform;
+		Build.Add<Lycorita>(look, "lll", cyl, "visual", look, "front", new Texture2D(16, 16), "back", new Texture2D(16, 16), "widthMapSrc", new Texture2D(16, 16),
+			"outerRenderer", part("Outer", cyl), "innerRenderer", part("Inner", cyl), "eye", part("Eye", look.transform), "dark", part("Dark", look.transform),
+			"tb1", part("Tb1", look.transform), "tb2", part("Tb2", look.transform), "tb3", part("Tb3", look.transform));
+	}
+
+	// a jaw of TRE's holding its tooth; the lower jaw's is the other tooth, that wobbles
+	public static Transform Jaw(GameObject jaw, bool other)
+	{
+		var t = Build.Quad(other ? "OtherTooth" : "Tooth", jaw.transform);
+		t.AddComponent<Tooth>();
+		if (other) t.AddComponent<OtherTooth>();
+		return jaw.transform;
+	}
+
 	static GameObject Skin()
 	{
 		var g = Build.Obj("BackWalker", null, 0, 0, 5);
 		var center = Build.Obj("Center", g.transform);
 		var quad = Build.Quad("Back", center.transform);
+		Build.Add<MakeBB>(quad, "ko", quad.GetComponent<MeshFilter>());
 		Build.Add<BackWalker>(g, "air", g.AddComponent<AudioSource>(), "center", center.transform, "renderer", quad.GetComponent<MeshRenderer>());
 		return g;
 	}
