@@ -37,7 +37,7 @@ public class VisualTests
 		Build.Set(run.Find<Lycorita>(), "widthMapSrc", Span(16, 4, 11));
 		run.Step(8);
 		GameObject outer = run.Find("Outer"), inner = run.Find("Inner");
-		Assert.Equal(121, MeshOf(outer).vertexCount);
+		Assert.Equal(121, MeshOf(outer).vertices.Length);
 		Assert.Equal(600, MeshOf(outer).triangles.Length);
 		Assert.Same(MeshOf(outer), MeshOf(inner));
 		Assert.True((MeshOf(outer).vertices[120] - new Vector3(0.5f, 0.5f, 0)).magnitude <= 0.0075f);
@@ -59,12 +59,12 @@ public class VisualTests
 			"outerRenderer", outer, "innerRenderer", inner);
 		run.Step(30);
 		var m = MeshOf(outer.gameObject);
-		Assert.Equal((121, 600), (m.vertexCount, m.triangles.Length));
+		Assert.Equal((121, 600), (m.vertices.Length, m.triangles.Length));
 		Assert.Equal(new Vector3(0.5f, 0.5f, 0), m.vertices[120]);
 		var row = ((Texture2D)outer.material.GetTexture("_WidthMap")).GetPixels()[0];
 		Assert.Equal(new Color(0.19f, 0.69f, 0.6f, 0.45f), row);
 		Assert.Equal((0.55f, 30, 10), (inner.material.GetFloat("_Center"), outer.sortingOrder, inner.sortingOrder));
-		Assert.False(outer.material.HasProperty("_Rotate"));
+		Assert.Equal(0f, outer.material.GetFloat("_Rotate"));
 	}
 
 	[Fact]
@@ -72,7 +72,7 @@ public class VisualTests
 	{
 		var run = new HostRun("Theater1").Step(20);
 		var m = MeshOf(run.Find("Tooth"));
-		Assert.Equal((169, 864), (m.vertexCount, m.triangles.Length));
+		Assert.Equal((169, 864), (m.vertices.Length, m.triangles.Length));
 		Assert.Equal(new Vector3(0, Mathf.Sqrt(3) / 2, 0), m.vertices[84]);
 		Assert.Equal(new Vector2(0.5f, 0.5f), m.uv[84]);
 		Assert.Equal(new Vector2(0, 0.5f), m.uv[0]);
@@ -95,7 +95,7 @@ public class VisualTests
 	{
 		var run = Battle("Stigma").Step();
 		var m = run.Find<BackWalker>().GetComponentInChildren<MeshFilter>().mesh;
-		Assert.Equal((10, 24), (m.vertexCount, m.triangles.Length));
+		Assert.Equal((10, 24), (m.vertices.Length, m.triangles.Length));
 		Assert.Equal(new[] { 0, 2, 1, 1, 2, 3 }, m.triangles.Take(6));
 		Assert.Equal(new Vector3(-1, -1, 16), m.vertices[1]);
 		Assert.Equal(m.vertices[0], m.vertices[8]);

@@ -47,7 +47,7 @@ namespace UnityEngine
 		static GameObject CloneTree(GameObject src, Transform parent, Dictionary<Object, Object> map)
 		{
 			var g = new GameObject(src.name);
-			g.tag = src.tag; g.layer = src.layer;
+			g.tag = src.tag;
 			if (!src.activeSelf) g.SetActiveSilently(false);
 			map[src] = g; map[src.transform] = g.transform;
 			var t = g.transform; var st = src.transform;

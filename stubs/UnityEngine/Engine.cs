@@ -171,7 +171,6 @@ namespace UnityEngine
 			coroutines.RemoveAll(c => c.done || c.stopped);
 		}
 		internal static void StopAll(MonoBehaviour mb) { foreach (var c in coroutines) if (c.owner == mb) c.stopped = true; }
-		internal static void StopCoroutine(MonoBehaviour mb, IEnumerator e) { foreach (var c in coroutines) if (c.owner == mb && c.stack.Contains(e)) c.stopped = true; }
 		internal static void Invoke(MonoBehaviour mb, string name, float delay) { invokes.Add((mb, name, EngineTime.time + delay)); }
 
 		// ---- destruction ----

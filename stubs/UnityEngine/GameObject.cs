@@ -12,7 +12,6 @@ namespace UnityEngine
 		internal bool isAsset;
 		bool _active = true;
 		public string tag = "Untagged";
-		public int layer;
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
@@ -42,7 +41,6 @@ namespace UnityEngine
 			_active = value;
 			Engine.ActiveChanged(this);
 		}
-		public bool CompareTag(string t) { return tag == t; }
 		internal void SetActiveSilently(bool value) { _active = value; }
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
@@ -68,7 +66,6 @@ namespace UnityEngine
 			foreach (var c in components) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
 			return null;
 		}
-		public T[] GetComponents<T>() where T : class { return components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray(); }
 		public T GetComponentInChildren<T>() where T : class
 		{
 			if (!activeInHierarchy && !isAsset) return null;
@@ -82,8 +79,7 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public void SendMessage(string method) { SendMessage(method, null); }
-		public void SendMessage(string method, object value)
+		public void SendMessage(string method)
 		{
 			foreach (var c in components.ToArray())
 			{
@@ -91,10 +87,9 @@ namespace UnityEngine
 				if (mb == null || mb.destroyed) continue;
 				var m = Messages.FindAny(mb.GetType(), method);
 				if (m == null) continue;
-				Engine.Guard(() => m.Invoke(mb, m.GetParameters().Length == 0 ? null : new[] { value }));
+				Engine.Guard(() => m.Invoke(mb, null));
 			}
 		}
-		public static GameObject Find(string name) { return Engine.objects.FirstOrDefault(g => g.name == name && g.activeInHierarchy && !g.destroyed); }
 	}
 
 	public class Component : Object
@@ -105,11 +100,8 @@ namespace UnityEngine
 		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 		public T GetComponent<T>() where T : class { return gameObject.GetComponent<T>(); }
 		public Component GetComponent(Type t) { return gameObject.GetComponent(t); }
-		public T[] GetComponents<T>() where T : class { return gameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() where T : class { return gameObject.GetComponentInChildren<T>(); }
 		public void SendMessage(string method) { gameObject.SendMessage(method); }
-		public void SendMessage(string method, object value) { gameObject.SendMessage(method, value); }
-		public bool CompareTag(string t) { return gameObject.tag == t; }
 		internal virtual void OnCloned() { }
 	}
 
@@ -130,19 +122,16 @@ namespace UnityEngine
 		internal bool awoken, started, onEnableDone;
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-		public Coroutine StartCoroutine(string methodName, object value)
+		public Coroutine StartCoroutine(string methodName)
 		{
 			var m = Messages.FindAny(GetType(), methodName);
 			if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
-			var r = m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value }) as IEnumerator;
+			var r = m.Invoke(this, null) as IEnumerator;
 			return r == null ? null : StartCoroutine(r);
 		}
 		public void StopCoroutine(Coroutine c) { if (c != null) c.stopped = true; }
-		public void StopCoroutine(IEnumerator e) { Engine.StopCoroutine(this, e); }
 		public void StopAllCoroutines() { Engine.StopAll(this); }
 		public void Invoke(string methodName, float delay) { Engine.Invoke(this, methodName, delay); }
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public sealed class Coroutine
@@ -161,5 +150,4 @@ namespace UnityEngine
 		internal float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
 }

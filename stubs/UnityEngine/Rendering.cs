@@ -13,11 +13,10 @@ namespace UnityEngine
 
 	public class Material : Object
 	{
-		public Shader shader;
+		Shader shader;
 		Dictionary<string, object> props = new Dictionary<string, object>();
-		public int renderQueue = -1;
 		public Material(Shader shader) { this.shader = shader; name = shader == null ? "Material" : shader.name; }
-		public Material(Material source) { shader = source.shader; name = source.name; props = new Dictionary<string, object>(source.props); renderQueue = source.renderQueue; }
+		public Material(Material source) { shader = source.shader; name = source.name; props = new Dictionary<string, object>(source.props); }
 		internal override Object CloneAsset() { return new Material(this); }
 		T Get<T>(string n, T d) { object v; return props.TryGetValue(n, out v) && v is T ? (T)v : d; }
 		public void SetFloat(string n, float v) { props[n] = v; }
@@ -26,11 +25,8 @@ namespace UnityEngine
 		public int GetInt(string n) { return (int)Get(n, 0f); }
 		public void SetColor(string n, Color v) { props[n] = v; }
 		public Color GetColor(string n) { return Get(n, Color.white); }
-		public void SetVector(string n, Vector4 v) { props[n] = v; }
-		public Vector4 GetVector(string n) { return Get(n, new Vector4()); }
 		public void SetTexture(string n, Texture v) { props[n] = v; }
 		public Texture GetTexture(string n) { return Get<Texture>(n, null); }
-		public bool HasProperty(string n) { return props.ContainsKey(n); }
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
 	}
@@ -65,13 +61,11 @@ namespace UnityEngine
 		public Color[] colors = new Color[0];
 		public Vector3[] normals = new Vector3[0];
 		public Bounds bounds;
-		public int vertexCount { get { return vertices.Length; } }
 		public Mesh() { name = ""; }
 		internal override Object CloneAsset()
 		{
 			return new Mesh { name = name, vertices = (Vector3[])vertices.Clone(), uv = (Vector2[])uv.Clone(), uv2 = (Vector2[])uv2.Clone(), triangles = (int[])triangles.Clone(), colors = (Color[])colors.Clone(), normals = (Vector3[])normals.Clone(), bounds = bounds };
 		}
-		public void Clear() { vertices = new Vector3[0]; uv = new Vector2[0]; uv2 = new Vector2[0]; triangles = new int[0]; colors = new Color[0]; normals = new Vector3[0]; }
 		public void RecalculateBounds()
 		{
 			if (vertices.Length == 0) { bounds = new Bounds(); return; }
@@ -121,27 +115,17 @@ namespace UnityEngine
 		internal override void OnCloned() { _instanced = false; }
 	}
 
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-
 	public class TextMesh : Component
 	{
 		public string text = "";
 		public Color color = Color.white;
-		public int fontSize;
-		public float characterSize = 1f;
-		public TextAnchor anchor;
 	}
 
 	public class Texture : Object
 	{
 		public virtual int width { get; protected set; }
 		public virtual int height { get; protected set; }
-		public TextureWrapMode wrapMode;
-		public FilterMode filterMode;
 	}
-	public enum TextureWrapMode { Repeat, Clamp }
-	public enum FilterMode { Point, Bilinear, Trilinear }
-	public enum TextureFormat { Alpha8, RGB24, RGBA32, ARGB32 }
 
 	public class Texture2D : Texture
 	{
@@ -152,13 +136,10 @@ namespace UnityEngine
 			pixels = new Color[width * height];
 			name = "";
 		}
-		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
-		internal override Object CloneAsset() { var t = new Texture2D(width, height); t.pixels = (Color[])pixels.Clone(); t.wrapMode = wrapMode; t.filterMode = filterMode; return t; }
+		internal override Object CloneAsset() { var t = new Texture2D(width, height); t.pixels = (Color[])pixels.Clone(); return t; }
 		public Color[] GetPixels() { return (Color[])pixels.Clone(); }
 		public Color32[] GetPixels32() { return pixels.Select(c => (Color32)c).ToArray(); }
 		public void SetPixels(Color[] c) { if (c.Length != pixels.Length) throw new ArgumentException("Array size must be at least width*height"); pixels = (Color[])c.Clone(); }
-		public Color GetPixel(int x, int y) { x = Mathf.Clamp(x, 0, width - 1); y = Mathf.Clamp(y, 0, height - 1); return pixels[y * width + x]; }
-		public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = c; }
 		public void Apply() { }
 		// rows are stored bottom-up as Unity does; PNG rows run top-down
 		internal static Texture2D ReadPng(byte[] bytes, string name)
@@ -172,11 +153,6 @@ namespace UnityEngine
 					t.pixels[(png.Height - 1 - y) * png.Width + x] = new Color32(p.R, p.G, p.B, p.A);
 				}
 			return t;
-		}
-		public bool LoadImage(byte[] bytes)
-		{
-			try { var t = ReadPng(bytes, name); width = t.width; height = t.height; pixels = t.pixels; return true; }
-			catch (Exception) { return false; }
 		}
 		internal void WritePng(string path)
 		{
@@ -195,8 +171,6 @@ namespace UnityEngine
 	{
 		public int depth;
 		public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; this.depth = depth; name = ""; }
-		public void Create() { }
-		public void Release() { }
 	}
 
 	public static class Graphics
@@ -208,10 +182,6 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public RenderTexture targetTexture;
-		public float fieldOfView = 60f;
-		public float orthographicSize = 5f;
-		public bool orthographic;
-		public Color backgroundColor = Color.black;
 		[NonSerialized] internal Shader replacementShader;
 		[NonSerialized] internal string replacementTag;
 		public static Camera main
@@ -228,6 +198,5 @@ namespace UnityEngine
 			}
 		}
 		public void SetReplacementShader(Shader shader, string tag) { replacementShader = shader; replacementTag = tag; }
-		public void ResetReplacementShader() { replacementShader = null; }
 	}
 }

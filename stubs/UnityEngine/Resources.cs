@@ -12,7 +12,6 @@ namespace UnityEngine
 		public TextAsset(string text) { _bytes = Encoding.UTF8.GetBytes(text ?? ""); name = ""; }
 		internal TextAsset(byte[] bytes, string name) { _bytes = bytes; this.name = name; }
 		public string text { get { return Encoding.UTF8.GetString(_bytes).TrimStart('\uFEFF'); } }
-		public byte[] bytes { get { return _bytes; } }
 	}
 
 	public static class Resources
@@ -73,12 +72,10 @@ namespace UnityEngine
 	public class WWW
 	{
 		readonly byte[] _bytes;
-		public string url { get; private set; }
 		public string error { get; private set; }
 		public bool isDone { get { return true; } }
 		public WWW(string url)
 		{
-			this.url = url;
 			if (!url.StartsWith("file://")) { error = "Cannot connect to destination host"; return; }
 			var path = Uri.UnescapeDataString(url.Substring("file://".Length));
 			try { _bytes = File.ReadAllBytes(path); }
@@ -90,7 +87,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				try { return Texture2D.ReadPng(bytes, Path.GetFileNameWithoutExtension(url)); }
+				try { return Texture2D.ReadPng(bytes, ""); }
 				catch (Exception) { return new Texture2D(8, 8); }
 			}
 		}

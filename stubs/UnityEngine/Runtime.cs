@@ -7,14 +7,14 @@ namespace UnityEngine
 {
 	static class EngineTime
 	{
-		internal static double time, unscaled, fixedAccum;
+		internal static double time, fixedAccum;
 		internal static float delta;
 		internal static float frameStep { get { return Time.captureFramerate > 0 ? 1f / Time.captureFramerate : 1f / 60f; } }
-		internal static void Reset() { time = unscaled = fixedAccum = 0; delta = 0; Time.timeScale = 1f; Time.captureFramerate = 0; }
+		internal static void Reset() { time = fixedAccum = 0; delta = 0; Time.timeScale = 1f; Time.captureFramerate = 0; }
 		internal static void Advance()
 		{
 			delta = frameStep * Time.timeScale;
-			time += delta; unscaled += frameStep;
+			time += delta;
 			fixedAccum += delta;
 		}
 		internal static bool TakeFixedStep()
@@ -29,8 +29,6 @@ namespace UnityEngine
 	{
 		public static float time { get { return (float)EngineTime.time; } }
 		public static float deltaTime { get { return EngineTime.delta; } }
-		public static float unscaledDeltaTime { get { return EngineTime.frameStep; } }
-		public static float realtimeSinceStartup { get { return (float)EngineTime.unscaled; } }
 		public static float fixedDeltaTime = 1f / 60f;
 		public static float timeScale = 1f;
 		public static int captureFramerate;
@@ -39,10 +37,7 @@ namespace UnityEngine
 
 	public enum KeyCode
 	{
-		None, Backspace, Tab, Return, Escape, Space, LeftShift, RightShift, LeftControl, RightControl,
-		UpArrow, DownArrow, RightArrow, LeftArrow,
-		A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+		Escape, UpArrow, DownArrow, RightArrow, LeftArrow, A, D, P, R, S, X, Z,
 		Mouse0, Mouse1, Mouse2
 	}
 
@@ -82,7 +77,6 @@ namespace UnityEngine
 		public static void InitState(int seed) { rng = new System.Random(seed); }
 		public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
 		public static float Range(float min, float max) { return min + (max - min) * (float)(rng.Next(0, 1 << 24) / (double)((1 << 24) - 1)); }
-		public static float value { get { return Range(0f, 1f); } }
 		public static Vector2 insideUnitCircle
 		{
 			get { while (true) { var v = new Vector2(Range(-1f, 1f), Range(-1f, 1f)); if (v.sqrMagnitude <= 1f) return v; } }
@@ -106,7 +100,6 @@ namespace UnityEngine
 	{
 		public static string dataPath = "";
 		public static string persistentDataPath { get { return Path.Combine(Path.GetTempPath(), "unity-persistent"); } }
-		public static string loadedLevelName { get { return Engine.loadedLevel; } }
 		public static void LoadLevel(string name) { Engine.RequestLevel(name); }
 		public static void OpenURL(string url) { Engine.Print("url " + url); }
 		public static void CaptureScreenshot(string path)
@@ -117,7 +110,6 @@ namespace UnityEngine
 			new Texture2D(Screen.width, Screen.height).WritePng(full);
 			Engine.Print("screenshot " + path);
 		}
-		public static void Quit() { }
 	}
 
 	public static class Screen
