@@ -25,7 +25,7 @@ public class DeadTest : MonoBehaviour
 	IEnumerator FlyCor()
 	{
 		Vector3 speed = (Vector3)Random.insideUnitCircle * 3f + Vector3.up * 3f;
-		// The chips of one enemy share a material, so the alpha is set, never stepped.
+		// Each chip fades its own copy of the material (Renderer.material is copied on first read).
 		for(var ratio = 0f; ratio < 1f; ratio += Time.deltaTime / 0.75f)
 		{
 			transform.localPosition += speed * Time.deltaTime;
