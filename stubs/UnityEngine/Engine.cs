@@ -35,7 +35,8 @@ namespace UnityEngine
 		static readonly List<(MonoBehaviour mb, string name, double time)> invokes = new List<(MonoBehaviour, string, double)>();
 		internal static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>(StringComparer.Ordinal);
 		internal static readonly Dictionary<string, Func<GameObject>> prefabs = new Dictionary<string, Func<GameObject>>(StringComparer.OrdinalIgnoreCase);
-		internal static readonly Dictionary<string, GameObject> prefabCache = new Dictionary<string, GameObject>(StringComparer.OrdinalIgnoreCase);
+		// loaded Resources, one object a path as in Unity: prefabs built once, files read once
+		internal static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
 		internal static bool buildingAsset;
 		internal static int defer;
 		internal static int frame;
@@ -229,7 +230,7 @@ namespace UnityEngine
 		{
 			ClearScene();
 			pendingLevel = null; loadedLevel = "";
-			prefabCache.Clear();
+			assets.Clear();
 			frame = 0;
 			EngineTime.Reset();
 			Input.Reset();

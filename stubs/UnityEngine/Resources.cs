@@ -26,30 +26,35 @@ namespace UnityEngine
 				if (type.IsAssignableFrom(typeof(GameObject))) return go;
 				if (typeof(Component).IsAssignableFrom(type)) return go.GetComponent(type);
 			}
-			var file = FindFile(path);
-			if (file == null) return null;
-			var nm = Path.GetFileNameWithoutExtension(file);
 			Object o;
-			switch (Path.GetExtension(file).ToLowerInvariant())
+			if (!Engine.assets.TryGetValue(path, out o) || !o)
 			{
-				case ".png": o = Texture2D.ReadPng(File.ReadAllBytes(file), nm); break;
-				case ".wav": o = new AudioClip { name = nm }; break;
-				default: o = new TextAsset(File.ReadAllBytes(file), nm); break;
+				var file = FindFile(path);
+				if (file == null) return null;
+				var nm = Path.GetFileNameWithoutExtension(file);
+				switch (Path.GetExtension(file).ToLowerInvariant())
+				{
+					case ".png": o = Texture2D.ReadPng(File.ReadAllBytes(file), nm); break;
+					case ".wav": o = new AudioClip { name = nm }; break;
+					default: o = new TextAsset(File.ReadAllBytes(file), nm); break;
+				}
+				Engine.assets[path] = o;
 			}
 			return type.IsInstanceOfType(o) ? o : null;
 		}
 
 		internal static GameObject Prefab(string path)
 		{
+			Object cached;
+			if (Engine.assets.TryGetValue(path, out cached) && cached is GameObject && cached) return (GameObject)cached;
 			GameObject go;
-			if (Engine.prefabCache.TryGetValue(path, out go) && go) return go;
 			Func<GameObject> build;
 			if (!Engine.prefabs.TryGetValue(path, out build)) return null;
 			bool was = Engine.buildingAsset;
 			Engine.buildingAsset = true;
 			try { go = build(); }
 			finally { Engine.buildingAsset = was; }
-			Engine.prefabCache[path] = go;
+			Engine.assets[path] = go;
 			return go;
 		}
 
