@@ -1,7 +1,8 @@
 using UnityEngine;
 
-// The action prototype's rooms: Methia's "Main" (MainSystem, MGUI, ground, camera; SuzuranBeta held inactive as
-// MainSystem's spare, started only by its Run), the empty "TopMenu", and a plain field each for Chimera, Zunu, Stigma.
+// The action prototype's rooms: Methia's "Main" (MainSystem, MGUI, ground, camera, a Norterm of the other side to hit;
+// SuzuranBeta held inactive as MainSystem's spare, started only by its Run), the empty "TopMenu", and a plain field
+// each for Chimera, Zunu, Stigma.
 public static class ActionScenes
 {
 	public static void Register()
@@ -27,6 +28,9 @@ public static class ActionScenes
 		var sys = Build.Obj("MainSystem");
 		var main = Build.Add<MainSystem>(sys, "methia", methia, "machine", sys.AddComponent<SimpleCapture>(), "suzuran", Suzuran());
 		Build.Add<MGUI>(Build.Obj("MGUI"), "mainSystem", main);
+		var norterm = Body<Norterm>("Norterm", "Enemy");
+		norterm.transform.position = new Vector3(2.5f, 0, 0);
+		Build.Quad("Body", norterm.transform);
 		Follow(t);
 		var back = Build.Obj("BackWalker", null, 0, 2, 6);
 		var center = Build.Obj("Center", back.transform);
@@ -70,11 +74,11 @@ public static class ActionScenes
 		g.AddComponent<EarthWork>();
 	}
 
-	// a playable character of the player's side: capsule, rigidbody, and a Battler so hits can find it
-	static T Body<T>(string name) where T : Lives
+	// a playable character, of the player's side unless tagged otherwise: capsule, rigidbody, and a Battler so hits can find it
+	static T Body<T>(string name, string tag = "Player") where T : Lives
 	{
 		var g = Build.Obj(name);
-		g.tag = "Player";
+		g.tag = tag;
 		var c = g.AddComponent<CapsuleCollider>();
 		c.center = new Vector3(0, 0.75f, 0); c.radius = 0.25f; c.height = 1.5f;
 		g.AddComponent<Rigidbody>();
