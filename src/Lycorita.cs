@@ -87,15 +87,14 @@ public class Lycorita : MonoBehaviour
 			int j = 0;
 			while (j < 10)
 			{
-				// Cells use a row stride of 10 while vertices use 11, so these indices do not line
-				// up with the vertex rows built above.
+				// Cells are numbered with a row stride of 10, vertices with the grid's 11.
 				int baseIndex = 6 * (i * 10 + j);
-				triangles[baseIndex] = i * 10 + j;
-				triangles[baseIndex + 1] = i * 10 + (j + 1);
-				triangles[baseIndex + 2] = (i + 1) * 10 + j;
-				triangles[baseIndex + 3] = (i + 1) * 10 + j;
-				triangles[baseIndex + 4] = i * 10 + (j + 1);
-				triangles[baseIndex + 5] = (i + 1) * 10 + j + 1;
+				triangles[baseIndex] = i * 11 + j;
+				triangles[baseIndex + 1] = i * 11 + (j + 1);
+				triangles[baseIndex + 2] = (i + 1) * 11 + j;
+				triangles[baseIndex + 3] = (i + 1) * 11 + j;
+				triangles[baseIndex + 4] = i * 11 + (j + 1);
+				triangles[baseIndex + 5] = (i + 1) * 11 + j + 1;
 				j++;
 			}
 		}

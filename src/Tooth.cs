@@ -43,9 +43,8 @@ public class Tooth : MonoBehaviour
 			}
 		}
 		mesh.vertices = meshVertices;
-		// Normals are computed before triangles are set.
-		mesh.RecalculateNormals();
 		mesh.triangles = triangles;
+		mesh.RecalculateNormals();
 		mesh.uv = uvs;
 		base.GetComponent<MeshFilter>().mesh = mesh;
 		// Restores the rotation read at the start.

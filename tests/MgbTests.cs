@@ -84,13 +84,40 @@ public class MgbTests
 		Assert.Equal(-1f, run.Find<FaceSystem>().ihk);
 		Assert.True(MGBStatics.morphReset);
 		Assert.Equal(Vector3.right, MGBStatics.morphResetVec);
-		run.Step(8);
+		// the head's lagging point stays where the reset put it, beside the head, with no throw
+		var head = run.Find("Head").GetComponent<Morpher>();
+		var kept = head.Rel(0);
+		run.Step(1);
+		Assert.True((head.Rel(0) - kept).magnitude < 0.005f);
+		run.Step(7);
 		Assert.False(MGBStatics.morphReset);
 		Assert.Equal(5f, op.Rot);
 		Assert.Equal(-0.02f, op.Offset.x, 4);
 		op.Dir = true;
 		run.Step(1);
 		Assert.False(MGBStatics.morphReset);
+	}
+
+	[Fact]
+	public void TheRigTakesAFullWidthClothAClothWithNoFrontAlphaAndAOneRegionHairMorph()
+	{
+		HostRun run;
+		Loaded(out run);
+		var full = new Texture2D(8, 8);
+		full.SetPixels(Enumerable.Repeat(Color.white, 64).ToArray());
+		var body = run.Find<BodyBoner>();
+		body.SetCloth(new MGBClothMethod(new MGBClothes(), full, full, full, full, full, null, new Material((Shader)null)));
+		run.Step(1);
+		var bare = new MGBClothMethod(new MGBClothes(), full, full, full, full, full, null, new Material((Shader)null));
+		bare.pxlFront = null;
+		body.SetCloth(bare);
+		run.Step(1);
+		// a morph whose every pixel is one bright green region: one fulcrum, filled without deep recursion
+		var morph = new Texture2D(512, 512);
+		morph.SetPixels(Enumerable.Repeat(new Color(0, 1, 0), 512 * 512).ToArray());
+		run.Find<CalcHair>().SetData(new MGBFmtManager.FaceSetTex { frontHairTex = full, frontHairMorphTex = morph }, false);
+		run.Step(1);
+		Assert.Empty(run.Errors);
 	}
 
 	[Fact]

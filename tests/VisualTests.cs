@@ -39,6 +39,7 @@ public class VisualTests
 		GameObject outer = run.Find("Outer"), inner = run.Find("Inner");
 		Assert.Equal(121, MeshOf(outer).vertices.Length);
 		Assert.Equal(600, MeshOf(outer).triangles.Length);
+		Assert.Equal(new[] { 108, 109, 119, 119, 109, 120 }, MeshOf(outer).triangles.Skip(594));
 		Assert.Same(MeshOf(outer), MeshOf(inner));
 		Assert.True((MeshOf(outer).vertices[120] - new Vector3(0.5f, 0.5f, 0)).magnitude <= 0.0075f);
 		var row = ((Texture2D)Mat(outer).GetTexture("_WidthMap")).GetPixels();
@@ -60,6 +61,7 @@ public class VisualTests
 		run.Step(30);
 		var m = MeshOf(outer.gameObject);
 		Assert.Equal((121, 600), (m.vertices.Length, m.triangles.Length));
+		Assert.Equal(new[] { 108, 109, 119, 119, 109, 120 }, m.triangles.Skip(594));
 		Assert.Equal(new Vector3(0.5f, 0.5f, 0), m.vertices[120]);
 		var row = ((Texture2D)outer.material.GetTexture("_WidthMap")).GetPixels()[0];
 		Assert.Equal(new Color(0.19f, 0.69f, 0.6f, 0.45f), row);
@@ -76,6 +78,7 @@ public class VisualTests
 		Assert.Equal(new Vector3(0, Mathf.Sqrt(3) / 2, 0), m.vertices[84]);
 		Assert.Equal(new Vector2(0.5f, 0.5f), m.uv[84]);
 		Assert.Equal(new Vector2(0, 0.5f), m.uv[0]);
+		Assert.Equal(169, m.normals.Count(n => Mathf.Abs(n.magnitude - 1) < 1e-4f));
 		var other = run.Find("OtherTooth").transform;
 		int turns = 0;
 		for (int i = 0; i < 20; i++)

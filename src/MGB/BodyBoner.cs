@@ -128,14 +128,14 @@ namespace MGB{
 					// Tightness falls by 2 across each half width, so the centre column keeps the
 					// wcs red value and the edges reach zero.
 					tight[i * (haba + 1) + k] = Mathf.Max(0,src.wcs[Mathf.Min(src.wcs.Length-1,(int)(src.wcs.Length*((float)i / tate)))].r - 2 * (Mathf.Abs (k-haba/2f)/haba));
-					if (src.pxlFront.Length > 0) {
+					if (src.pxlFront != null && src.pxlFront.Length > 0) {
 						float cod = CalcCylUV (uv [i * (haba + 1) + k],src);
 						uL[i * (haba + 1) + k] = cod;
 					}
 					colors[i * (haba + 1) + k] = new Color (1f, 0f, 0f, 0f);
 				}
 			}
-			if (src.pxlFront.Length == 0) {
+			if (src.pxlFront == null || src.pxlFront.Length == 0) {
 				return;
 			}
 			// Three passes let negative (outside) cells take the largest neighbour value, and
@@ -278,7 +278,7 @@ namespace MGB{
 			float os = ccb.r;
 			Vector2 vbuv = uv;
 			vbuv.x = 1f-(ccb.b -omesm*os + os*0.5f);
-			int vbp = src.pxlBW * Mathf.Min (((int)(src.pxlBH * vbuv.y)), src.pxlBH - 1) + Mathf.Min (((int)(src.pxlBW * vbuv.x)), src.pxlBW - 1);
+			int vbp = src.pxlBW * Mathf.Min (((int)(src.pxlBH * vbuv.y)), src.pxlBH - 1) + Mathf.Clamp (((int)(src.pxlBW * vbuv.x)), 0, src.pxlBW - 1);
 			alpha1 = src.pxlBack [vbp] * omes2;
 
 			float prelrtmp2 = prelr;
@@ -290,7 +290,7 @@ namespace MGB{
 			float os2 = ccb.r;
 			Vector2 vfuv = uv;
 			vfuv.x = ccb.b + omem*os2 - os2*0.5f;
-			int vfp = src.pxlFW * Mathf.Min (((int)(src.pxlFH * vfuv.y)), src.pxlFH - 1) + Mathf.Min (((int)(src.pxlFW * vfuv.x)), src.pxlFW - 1);
+			int vfp = src.pxlFW * Mathf.Min (((int)(src.pxlFH * vfuv.y)), src.pxlFH - 1) + Mathf.Clamp (((int)(src.pxlFW * vfuv.x)), 0, src.pxlFW - 1);
 			alpha2 = src.pxlFront [vfp] * omes;
 			return alpha1 + alpha2;
 		}

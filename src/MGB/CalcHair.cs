@@ -152,18 +152,23 @@ namespace MGB{
 			this.GetComponent<MeshFilter> ().mesh = mesh;
 		}
 		/// <summary>
-		/// Recursive flood fill of non-dark pixels with label n; a large region can run deep
-		/// recursion.
+		/// Flood fill of non-dark pixels with label n, kept on a stack of (i, j) pairs so a large
+		/// region does not run deep recursion.
 		/// </summary>
 		private void FulLoops(int i,int j,int n){
-			if (i < 0 || j < 0 || i >= mem_w || j >= mem_h)return;
-			if (fulcrums [j * mem_w + i] != 0)return;
-			if (mpxls [j * mem_w + i].r < 16 && mpxls [j * mem_w + i].g < 16 && mpxls [j * mem_w + i].b < 16) return;
-			fulcrums [j * mem_w + i] = n;
-			FulLoops (i - 1, j, n);
-			FulLoops (i + 1, j, n);
-			FulLoops (i - 0, j - 1, n);
-			FulLoops (i - 0, j + 1, n);
+			Stack<int> todo = new Stack<int> ();
+			todo.Push (i); todo.Push (j);
+			while (todo.Count > 0) {
+				j = todo.Pop (); i = todo.Pop ();
+				if (i < 0 || j < 0 || i >= mem_w || j >= mem_h)continue;
+				if (fulcrums [j * mem_w + i] != 0)continue;
+				if (mpxls [j * mem_w + i].r < 16 && mpxls [j * mem_w + i].g < 16 && mpxls [j * mem_w + i].b < 16) continue;
+				fulcrums [j * mem_w + i] = n;
+				todo.Push (i - 1); todo.Push (j);
+				todo.Push (i + 1); todo.Push (j);
+				todo.Push (i - 0); todo.Push (j - 1);
+				todo.Push (i - 0); todo.Push (j + 1);
+			}
 		}
 
 

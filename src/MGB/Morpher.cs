@@ -37,7 +37,7 @@ namespace MGB{
 				rIIR.Hack(kori);
 				for(int i=0;i<240;++i){
 					logs[i] = kori;
-					pos = kori;
+					pos = transform.position - kori;
 				}
 				return;
 			}
