@@ -51,7 +51,7 @@ public class Lives : Actor
     }
     LinkedList<ATT> hitLog = new LinkedList<ATT>();
     /// <summary>
-    /// Entries are added in time order, so dropping expired ones from the front is enough.
+    /// Expired entries are dropped from the front; one left behind a later expiry is skipped.
     /// </summary>
     public bool CheckLog(Attacker kore, float interval)
     {
@@ -61,7 +61,7 @@ public class Lives : Actor
         }
         foreach (ATT at in hitLog)
         {
-            if (kore == at.kore)
+            if (kore == at.kore && at.t >= Time.time)
             {
                 return false;
             }

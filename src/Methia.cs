@@ -142,6 +142,8 @@ public class Methia : Lives {
 		mOperator.Face = 0;
 		if(ground){
 			airDash = true;
+			fSwitch = 0;
+			xds = yds = 0;
 		}
 		if(haveOzo != null){
 			if(haveOzo.isEnder){

@@ -234,10 +234,12 @@ public class SuzuranBeta : Lives
 					if (Input.GetKeyDown (KeyCode.LeftArrow)) {
 						if (beforeLeft > Time.time - 0.3f) {
 							mode = MODE.FLYDASH;
+							dir = true;
 						}
 					} else if (Input.GetKeyDown (KeyCode.RightArrow)) {
 						if (beforeRight > Time.time - 0.3f) {
 							mode = MODE.FLYDASH;
+							dir = false;
 						}
 					}
 					
