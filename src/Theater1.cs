@@ -183,9 +183,9 @@ public class Theater1 : TheaterSystem
     {
         Zunu.transform.position = new Vector3(-1, 0, 0);
         TRE.transform.position = new Vector3(1, 0, 0);
-        // Phase3 undoes every flag Phase2 set, so it looks the same whether or not Phase2 ran
-        // first.
-        TRE.rightMode = false;
+        // Phase3 sets every flag Phase2 sets, so it looks the same whether or not Phase2 ran
+        // first: TRE keeps rightMode on the right, and side mode is off.
+        TRE.rightMode = true;
         TRE.sideMode = false;
         Zunu.sideMode = false;
 

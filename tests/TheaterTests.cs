@@ -69,7 +69,14 @@ public class TheaterTests
 	[InlineData("Theater1", "text Line1: 紹介も一区切り", "text Line1: 次回以降は広報的放送を", 156, "text Line1: 我等の知るプロットデバイスに", 35)]
 	public void TheatersPlayTheirTalkInOrderAndCloseTheBubbles(string scene, string first, string second, int held, string last, int talks)
 	{
-		var run = new HostRun(scene).Step(9000);
+		var run = new HostRun(scene);
+		while (!run.Has(first)) run.Step();
+		run.Step(); // the bubble lays itself out in Start, the frame after it opens
+		// The first bubble faces the middle of the stage: mirrored, and never offset outward, when its speaker stands on the right.
+		Transform bubble = run.Find("Fukidasi(Clone)").transform;
+		Assert.Equal(bubble.parent.position.x > 0, bubble.GetChild(0).localScale.x < 0);
+		Assert.False(bubble.localPosition.x * bubble.parent.position.x > 0);
+		run.Step(9000);
 		Assert.Equal(held, FrameOf(run, second) - FrameOf(run, first));
 		Assert.True(FrameOf(run, last) > FrameOf(run, second));
 		Assert.Equal(talks, run.Lines.Count(l => l.EndsWith(" phase1")));

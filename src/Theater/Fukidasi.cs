@@ -148,7 +148,7 @@ namespace Theater{
 			vertices[ikanaru + 4] = vertices[offsetA] * px + offsetPoint * (1 - px);
 			vertices[ikanaru + 5] = vertices[offsetA + 2] * px + offsetPoint * (1 - px);
 
-			for (int i = 0; i < ikanaru+5; ++i) {
+			for (int i = 0; i <= ikanaru+5; ++i) {
 				uv2[i] = new Vector2(vertices[i].x, vertices[i].y);
 			}
 

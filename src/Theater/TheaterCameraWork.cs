@@ -18,7 +18,7 @@ namespace Theater
 
         public Vector3 To
         {
-            set { pos = value; }
+            set { tPos = value; }
         }
 
         /// <summary>
