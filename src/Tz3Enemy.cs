@@ -190,9 +190,9 @@ public class Tz3Enemy : MonoBehaviour
 	IEnumerator DispChargeCor ()
 	{
 		while (true) {
-			// Runs every 0.1 s for the object's life. A chargeMax of 0 gives a division by zero
-			// here before Clamp01.
-			myRenderer.material.SetFloat("_Charge", Mathf.Clamp01(charge / chargeMax));
+			// Runs every 0.1 s for the object's life. A chargeMax of 0 shows the fixed 0.95, as
+			// Reset does.
+			myRenderer.material.SetFloat("_Charge", chargeMax == 0f ? 0.95f : Mathf.Clamp01(charge / chargeMax));
 
 			yield return new WaitForSeconds(0.1f);
 		}

@@ -64,10 +64,10 @@ public class Tz3GridManager : MonoBehaviour {
     /// </summary>
     public void SetCoreOnce() {
         interval += Time.deltaTime;
-        if (interval < 0) return;
+        if (interval < 0 || CountCore() == 81) return;
         while (true) {
             int n = PopStack();
-            // Taken cells go back into the bag. If all 81 cells hold cores, this never ends.
+            // Taken cells go back into the bag. A full board returns above, so a free cell is found.
             if (grids[n].Core != 0) {
                 PushStack(n);
                 continue;

@@ -638,10 +638,10 @@ public class Tz3MainSystem : MonoBehaviour
             Vector3 c = Vector3.Lerp(pm, nm, (j + 1) / 8f);
             // Maps screen pixels to a column using screen height for both axes, so the board is a
             // square Screen.height wide. The 3.5 shifts it right: with H = 1080, x = 420 gives
-            // 420/1080*9 - 3.5 = 0, column 0. The int cast truncates toward zero, so x a little
-            // left of that also lands in column 0.
-            int ax = (int)(c.x / Screen.height * 9 - 3.5f);
-            int ay = (int)(c.y / Screen.height * 9);
+            // 420/1080*9 - 3.5 = 0, column 0. Floor rounds down, so x a little left of that is
+            // column -1, off the board.
+            int ax = (int)Mathf.Floor(c.x / Screen.height * 9 - 3.5f);
+            int ay = (int)Mathf.Floor(c.y / Screen.height * 9);
             #region マウス・タッチ動作
             if (Input.GetMouseButton(0) && ax >= 0 && ax < 9 && ay >= 0 && ay < 9)
             {
@@ -928,8 +928,9 @@ public class Tz3MainSystem : MonoBehaviour
                 {
                     LinkedListNode<LinkedList<int>> noder = node;
                     RegistLine(num);
-                    runningLine.Remove(node);
-                    node = noder;
+                    node = node.Next;
+                    runningLine.Remove(noder);
+                    continue;
                 }
                 node = node.Next;
             }

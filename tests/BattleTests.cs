@@ -82,6 +82,9 @@ public class BattleTests
 		Assert.Contains(b.run.Lines, l => l.Contains("text TotalDamage: "));
 		Assert.True(norterm.ratio < 1);
 		Assert.Empty(Get<List<List<int>>>(b.ms, "kisekis"));
+		// a full board leaves no cell for the next core: the frames still return
+		foreach (var g in b.gm.grids) g.Core = 1;
+		Assert.True(System.Threading.Tasks.Task.Run(() => b.run.Step(300)).Wait(10000));
 		EngineHost.PressKey(KeyCode.P);
 		b.run.Step();
 		Assert.Equal(0f, Time.timeScale);
@@ -395,6 +398,8 @@ public class BattleTests
 		b.Turn(bloody, bloody.TurnCheck());
 		var blood = b.Enemies.OfType<Blood>().ToList();
 		Assert.Equal(2, blood.Count);
+		// no charge: the fixed 0.95 display
+		Assert.All(blood, x => Assert.Equal(0.95f, Get<Renderer>(x, "myRenderer").material.GetFloat("_Charge")));
 		int hp = b.Hp(front);
 		blood[0].Damage(10, 0, 0, 0, false);
 		Assert.Equal(hp - 30, b.Hp(front));
