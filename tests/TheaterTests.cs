@@ -70,7 +70,7 @@ public class TheaterTests
 	public void TheatersPlayTheirTalkInOrderAndCloseTheBubbles(string scene, string first, string second, int held, string last, int talks)
 	{
 		var run = new HostRun(scene);
-		while (!run.Has(first)) run.Step();
+		for (int i = 0; i < 600 && !run.Has(first); i++) run.Step();
 		run.Step(); // the bubble lays itself out in Start, the frame after it opens
 		// The first bubble faces the middle of the stage: mirrored, and never offset outward, when its speaker stands on the right.
 		Transform bubble = run.Find("Fukidasi(Clone)").transform;
