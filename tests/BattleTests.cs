@@ -84,7 +84,9 @@ public class BattleTests
 		Assert.Empty(Get<List<List<int>>>(b.ms, "kisekis"));
 		// a full board leaves no cell for the next core: the frames still return
 		foreach (var g in b.gm.grids) g.Core = 1;
-		Assert.True(System.Threading.Tasks.Task.Run(() => b.run.Step(300)).Wait(10000));
+		var steps = new System.Threading.Thread(() => b.run.Step(300)) { IsBackground = true };
+		steps.Start();
+		Assert.True(steps.Join(10000));
 		EngineHost.PressKey(KeyCode.P);
 		b.run.Step();
 		Assert.Equal(0f, Time.timeScale);
