@@ -32,7 +32,7 @@ public class Tz3GridManager : MonoBehaviour {
         while (gridStack.Count < 81 + 49) {
             for (int i = 0; i < 81; i++) {
                 gridStack.AddLast(i);
-                if (!(i % 9 == 0 || i % 9 == 8 || i / 9 == 0 || i / 9 == 8))
+                if (!(i % RANGE == 0 || i % RANGE == RANGE - 1 || i / RANGE == 0 || i / RANGE == RANGE - 1))
                     gridStack.AddLast(i);
             }
         }
@@ -133,14 +133,14 @@ public class Tz3GridManager : MonoBehaviour {
     public void Set(List<int> kiseki, int k) {
 
         for (int i = 0; i < kiseki.Count - 1; i++) {
-            int nx = kiseki[i] % 9;
-            int ox = kiseki[i] / 9;
-            int nx1 = kiseki[i + 1] % 9;
-            int ox1 = kiseki[i + 1] / 9;
-            if (nx == nx1 + 1) grids[nx1 + 9 * ox1].H = k;
-            if (nx == nx1 - 1) grids[nx + 9 * ox].H = k;
-            if (ox == ox1 + 1) grids[nx1 + 9 * ox1].V = k;
-            if (ox == ox1 - 1) grids[nx + 9 * ox].V = k;
+            int nx = kiseki[i] % RANGE;
+            int ny = kiseki[i] / RANGE;
+            int nx1 = kiseki[i + 1] % RANGE;
+            int ny1 = kiseki[i + 1] / RANGE;
+            if (nx == nx1 + 1) grids[nx1 + RANGE * ny1].H = k;
+            if (nx == nx1 - 1) grids[nx + RANGE * ny].H = k;
+            if (ny == ny1 + 1) grids[nx1 + RANGE * ny1].V = k;
+            if (ny == ny1 - 1) grids[nx + RANGE * ny].V = k;
 
         }
     }
@@ -174,11 +174,11 @@ public class Tz3GridManager : MonoBehaviour {
             var b = Instantiate(gridPrefab);
             b.transform.SetParent(transform);
             b.transform.localScale = Vector3.one;
-            b.transform.localPosition = new Vector3(i % 9 - 4, i / 9 - 4, 0);
+            b.transform.localPosition = new Vector3(i % RANGE - OFFSET, i / RANGE - OFFSET, 0);
             b.SetActive(true);
             grids[i] = b.GetComponent<Tz3Grid>();
-            grids[i].x=i%9 ;
-            grids[i].y = i / 9 ;
+            grids[i].x=i%RANGE ;
+            grids[i].y = i / RANGE ;
         }
     }
 

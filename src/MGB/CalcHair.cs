@@ -64,8 +64,7 @@ namespace MGB{
 			// Four passes average each point with its hex-grid neighbours; the diagonal pair
 			// depends on row parity because odd rows are shifted half a cell.
 			for (int n = 0; n < 4; n++) {
-				// 5016 is yoko*tate (66*76).
-				for (int k = 0; k < 5016; k++) {
+				for (int k = 0; k < yoko * tate; k++) {
 					pppb[k] = ppp[k];
 				}
 				for (int j = 0; j < tate; j++) {
@@ -79,7 +78,7 @@ namespace MGB{
 								sm++;
 								pa += pppb [vid-1];
 							}
-							if (i < 65) {
+							if (i < yoko - 1) {
 								sm++;
 								pa += pppb [vid+1];
 							}
@@ -87,7 +86,7 @@ namespace MGB{
 								sm++;
 								pa += pppb [vid - yoko];
 							}
-							if (j < 75) {
+							if (j < tate - 1) {
 								sm++;
 								pa += pppb [vid + yoko];
 							}
@@ -95,7 +94,7 @@ namespace MGB{
 								sm++;
 								pa += pppb [vid - yoko - 1];
 							}
-							if (i > 0 && j < 75) {
+							if (i > 0 && j < tate - 1) {
 								sm++;
 								pa += pppb [vid + yoko - 1];
 							}
@@ -104,7 +103,7 @@ namespace MGB{
 								sm++;
 								pa += pppb [vid-1];
 							}
-							if (i < 65) {
+							if (i < yoko - 1) {
 								sm++;
 								pa += pppb [vid+1];
 							}
@@ -112,15 +111,15 @@ namespace MGB{
 								sm++;
 								pa += pppb [vid - yoko];
 							}
-							if (j < 75) {
+							if (j < tate - 1) {
 								sm++;
 								pa += pppb [vid + yoko];
 							}
-							if (i < 65 && j > 0) {
+							if (i < yoko - 1 && j > 0) {
 								sm++;
 								pa += pppb [vid - yoko+1];
 							}
-							if (i < 65 && j < 75) {
+							if (i < yoko - 1 && j < tate - 1) {
 								sm++;
 								pa += pppb [vid + yoko+1];
 							}
@@ -138,13 +137,13 @@ namespace MGB{
 					Vector3 rels2 = new Vector3(rels[vid].x * Mathf.Cos(newangle) + rels[vid].y * Mathf.Sin(newangle),rels[vid].x * -Mathf.Sin(newangle)+rels[vid].y * Mathf.Cos(newangle),0);
 					rels2.y *= ppp [vid].magnitude / 0.4f; // 伸び
 					vertices[vid] = rels2 + bases[vid];
-					Vector3 ves = base.transform.TransformPoint (vertices [vid]);
+					Vector3 ves = transform.TransformPoint (vertices [vid]);
 					// Points below world y -0.5 have half their depth removed, then the rest is
 					// pulled further down in local units.
 					float vesa = Mathf.Max (0,-0.5f - ves.y);
 					ves.y += vesa * 0.5f;
-					vertices[vid] = base.transform.InverseTransformPoint (ves);
-					vesa /= base.transform.lossyScale.x;
+					vertices[vid] = transform.InverseTransformPoint (ves);
+					vesa /= transform.lossyScale.x;
 					vertices [vid].y -= vesa;
 				}
 			}
@@ -237,7 +236,7 @@ namespace MGB{
 							aurc [n] = Mathf.Max (aurc [n], aurcb [n - 1]);
 							aful [n] = Mathf.Max (aful [n], ayrcb [n - 1]);
 						}
-						if (i < 65) {
+						if (i < yoko - 1) {
 							aurc [n] = Mathf.Max (aurc [n], aurcb [n + 1]);
 							aful [n] = Mathf.Max (aful [n], ayrcb [n + 1]);
 						}
@@ -245,7 +244,7 @@ namespace MGB{
 							aurc [n] = Mathf.Max (aurc [n], aurcb [n - yoko]);
 							aful [n] = Mathf.Max (aful [n], ayrcb [n - yoko]);
 						}
-						if (j < 75) {
+						if (j < tate - 1) {
 							aurc [n] = Mathf.Max (aurc [n], aurcb [n + yoko]);
 							aful [n] = Mathf.Max (aful [n], ayrcb [n + yoko]);
 						}
@@ -254,16 +253,16 @@ namespace MGB{
 								aurc [n] = Mathf.Max (aurc [n], aurcb [n - yoko - 1]);
 								aful [n] = Mathf.Max (aful [n], ayrcb [n - yoko - 1]);
 							}
-							if (i > 0 && j < 75) {
+							if (i > 0 && j < tate - 1) {
 								aurc [n] = Mathf.Max (aurc [n], aurcb [n + yoko - 1]);
 								aful [n] = Mathf.Max (aful [n], ayrcb [n + yoko - 1]);
 							}
 						} else {
-							if (i < 65 && j > 0) {
+							if (i < yoko - 1 && j > 0) {
 								aurc [n] = Mathf.Max (aurc [n], aurcb [n - yoko + 1]);
 								aful [n] = Mathf.Max (aful [n], ayrcb [n - yoko + 1]);
 							}
-							if (i < 65 && j < 75) {
+							if (i < yoko - 1 && j < tate - 1) {
 								aurc [n] = Mathf.Max (aurc [n], aurcb [n + yoko + 1]);
 								aful [n] = Mathf.Max (aful [n], ayrcb [n + yoko + 1]);
 							}
