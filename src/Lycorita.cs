@@ -1,5 +1,4 @@
 using MGB;
-using System;
 using System.Collections;
 using UnityEngine;
 
@@ -38,7 +37,7 @@ public class Lycorita : MonoBehaviour
 			Called(-0.25f);
 			CalcMesh();
 			// Both branches give 15, so the yaw does not follow a mirrored scale.
-			lll.transform.localEulerAngles = new Vector3(0f, (base.transform.lossyScale.x > 0f) ? 15 : 15, 0f);
+			lll.transform.localEulerAngles = new Vector3(0f, (transform.lossyScale.x > 0f) ? 15 : 15, 0f);
 		}
 	}
 
@@ -54,7 +53,7 @@ public class Lycorita : MonoBehaviour
 				int index = i * 11 + j;
 				// Adds a small travelling wobble: at most 0.005 sideways and 0.0025 vertically on
 				// a grid spaced 0.1 apart.
-				vertices[index] = new Vector3(j - 5, i - 5, 0f) * 0.1f + Vector3.right * Mathf.Cos(((float)(i + j) * 0.2f + Time.time * 1f) * ((float)Math.PI)) * 0.005f + Vector3.up * Mathf.Sin(((float)i * 0.25f + Time.time) * ((float)Math.PI)) * 0.0025f;
+				vertices[index] = new Vector3(j - 5, i - 5, 0f) * 0.1f + Vector3.right * Mathf.Cos(((i + j) * 0.2f + Time.time * 1f) * Mathf.PI) * 0.005f + Vector3.up * Mathf.Sin((i * 0.25f + Time.time) * Mathf.PI) * 0.0025f;
 				j++;
 			}
 		}
@@ -62,7 +61,7 @@ public class Lycorita : MonoBehaviour
 		outerRenderer.gameObject.GetComponent<MeshFilter>().mesh = m;
 		innerRenderer.gameObject.GetComponent<MeshFilter>().mesh = m;
 		// Bobs the visual up and down by at most 0.01, about every three seconds.
-		visual.transform.localPosition = Vector3.up * Mathf.Sin(0.67f * Time.time * (float)Math.PI) * 0.01f;
+		visual.transform.localPosition = Vector3.up * Mathf.Sin(0.67f * Time.time * Mathf.PI) * 0.01f;
 	}
 
 	private void MakeMesh()
@@ -184,7 +183,7 @@ public class Lycorita : MonoBehaviour
 				// example a 40 pixel span in a 100 pixel row gives 0.39.
 				wcs[j].r = span / (float)width - 0.01f;
 				// Center of the span as a fraction, for example pixels 30 to 70 of 100 give 0.5.
-				wcs[j].b = (left + right) / 2f / (float)width;
+				wcs[j].b = (left + right) / 2f / width;
 				if (sideMapSrc != null)
 				{
 					for (int m = 0; m < width; m++)
@@ -205,7 +204,7 @@ public class Lycorita : MonoBehaviour
 					}
 					int sideSpan = Mathf.Abs(sideLeft - sideRight);
 					wcs[j].g = sideSpan / (float)width - 0.01f;
-					wcs[j].a = (sideLeft + sideRight) / 2f / (float)width;
+					wcs[j].a = (sideLeft + sideRight) / 2f / width;
 				}
 				else
 				{

@@ -9,7 +9,6 @@ using System.Collections.Generic;
 public class NewTheaterSystem : MonoBehaviour 
 {	
 	public static TextAsset json; 
-	private static Dictionary<string,int>hr;
 	Dictionary<string,Actor>actors = new Dictionary<string, Actor>();
 	void Start () 
 	{

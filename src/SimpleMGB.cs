@@ -1,5 +1,4 @@
 using MGB;
-using System;
 using System.Collections;
 using UnityEngine;
 
@@ -26,7 +25,7 @@ public class SimpleMGB : MonoBehaviour
 				int index = i * 11 + j;
 				// The sway here is 0.005 sideways and 0.01 vertically, with the sideways wave
 				// running at half speed.
-				vertices[index] = new Vector3(j - 5, i - 5, 0f) * 0.1f + Vector3.right * Mathf.Cos(((float)j * 0.1f + Time.time * 0.5f) * ((float)Math.PI)) * 0.005f + Vector3.up * Mathf.Sin(((float)i * 0.1f + Time.time) * ((float)Math.PI)) * 0.01f;
+				vertices[index] = new Vector3(j - 5, i - 5, 0f) * 0.1f + Vector3.right * Mathf.Cos((j * 0.1f + Time.time * 0.5f) * Mathf.PI) * 0.005f + Vector3.up * Mathf.Sin((i * 0.1f + Time.time) * Mathf.PI) * 0.01f;
 				j++;
 			}
 		}
@@ -204,7 +203,7 @@ public class SimpleMGB : MonoBehaviour
 				// Fraction of the row that is opaque, less 0.01; for example 50 of 100 pixels
 				// gives 0.49.
 				wcs[j].r = span / (float)width - 0.01f;
-				wcs[j].b = (left + right) / 2f / (float)width;
+				wcs[j].b = (left + right) / 2f / width;
 				if (sideMapSrc != null)
 				{
 					for (int m = 0; m < width; m++)
@@ -225,7 +224,7 @@ public class SimpleMGB : MonoBehaviour
 					}
 					int sideSpan = Mathf.Abs(sideLeft - sideRight);
 					wcs[j].g = sideSpan / (float)width - 0.01f;
-					wcs[j].a = (sideLeft + sideRight) / 2f / (float)width;
+					wcs[j].a = (sideLeft + sideRight) / 2f / width;
 				}
 				else
 				{

@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using UnityEngine;
 
@@ -16,9 +15,9 @@ public class TRE : Actor
 		{
 			// All three angles share one period of two seconds; the lower jaw swings opposite the
 			// upper.
-			eulerMaster = Mathf.Sin(Time.time * (float)Math.PI) * -10f;
-			eulerSita = Mathf.Sin(Time.time * (float)Math.PI) * -15f;
-			eulerUe = Mathf.Sin(Time.time * (float)Math.PI) * 20f;
+			eulerMaster = Mathf.Sin(Time.time * Mathf.PI) * -10f;
+			eulerSita = Mathf.Sin(Time.time * Mathf.PI) * -15f;
+			eulerUe = Mathf.Sin(Time.time * Mathf.PI) * 20f;
 			yield return null;
 		}
 	}

@@ -26,10 +26,10 @@ public class TalkusMethod : MonoBehaviour
 			{
 				// Nine copies every 0.075 seconds, about 120 per second, all started at the
 				// parent's origin; nothing here removes them.
-				GameObject spell = Object.Instantiate<GameObject>(talkusSpell);
+				GameObject spell = Instantiate(talkusSpell);
 				spell.transform.SetParent(spMother);
 				// The template may be inactive, so each copy is switched on.
-				spell.gameObject.SetActive(true);
+				spell.SetActive(true);
 				spell.transform.localPosition = Vector3.zero;
 			}
 			yield return new WaitForSeconds(0.075f);

@@ -1,11 +1,10 @@
-using System;
 using UnityEngine;
 
 public class Tooth : MonoBehaviour
 {
 	private void Start()
 	{
-		Vector3 eulerAngles = base.transform.eulerAngles;
+		Vector3 eulerAngles = transform.eulerAngles;
 		Mesh mesh = new Mesh();
 		// A 13 by 13 vertex grid gives 169 vertices; 12 by 12 cells at six indices give 864.
 		Vector3[] meshVertices = new Vector3[169];
@@ -21,12 +20,12 @@ public class Tooth : MonoBehaviour
 				vector = Quaternion.AngleAxis((i - 6) * 9.5f, new Vector3(1f, 0f, 1f)) * vector;
 				// Sin(i * 15 degrees) is 0 at i = 0 and rises to 1 at i = 6, so the edge rows
 				// pinch to a narrow spread set by the 0.1 floor.
-				vector = Quaternion.AngleAxis((float)((j - 6) * 6) * (Mathf.Sin(i * 15 * ((float)Math.PI / 180f)) * 0.9f + 0.1f), new Vector3(1f, 0f, -1f)) * vector;
-				float taper = (j - 6) / 6f * Mathf.Sin(i * 15 * ((float)Math.PI / 180f));
+				vector = Quaternion.AngleAxis((j - 6) * 6 * (Mathf.Sin(i * 15 * Mathf.Deg2Rad) * 0.9f + 0.1f), new Vector3(1f, 0f, -1f)) * vector;
+				float taper = (j - 6) / 6f * Mathf.Sin(i * 15 * Mathf.Deg2Rad);
 				// Shrinks the vertices toward the sides by up to 25 percent where taper reaches 1.
 				vector *= 1f - taper * taper * taper * taper * 0.25f;
 				meshVertices[index] = vector;
-				uvs[index] = new Vector2(i / 12f, (j - 6) / 12f * Mathf.Sin(i * 15 * ((float)Math.PI / 180f)) * 0.8f + 0.5f);
+				uvs[index] = new Vector2(i / 12f, (j - 6) / 12f * Mathf.Sin(i * 15 * Mathf.Deg2Rad) * 0.8f + 0.5f);
 			}
 		}
 		for (int i = 0; i < 12; i++)
@@ -46,9 +45,9 @@ public class Tooth : MonoBehaviour
 		mesh.triangles = triangles;
 		mesh.RecalculateNormals();
 		mesh.uv = uvs;
-		base.GetComponent<MeshFilter>().mesh = mesh;
+		GetComponent<MeshFilter>().mesh = mesh;
 		// Restores the rotation read at the start.
-		base.transform.eulerAngles = eulerAngles;
+		transform.eulerAngles = eulerAngles;
 	}
 
 	private void Update()

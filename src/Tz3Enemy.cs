@@ -90,7 +90,7 @@ public class Tz3Enemy : MonoBehaviour
 	}
 
 	public float ratio {
-		get { return (float)HP / (float)maxHP; }
+		get { return (float)HP / maxHP; }
 	}
 
 	public IEnumerator BlinkWork ()
@@ -250,7 +250,7 @@ public class Tz3Enemy : MonoBehaviour
 			return;
 		// ryo is a fraction of maxHP; the result is capped at maxHP and truncated to an int.
 		HP = (int)Mathf.Min(maxHP, HP + maxHP * ryo);
-		myBar.DemandValue((float)HP / (float)maxHP);
+		myBar.DemandValue((float)HP / maxHP);
 
 	}
 

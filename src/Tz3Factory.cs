@@ -9,7 +9,6 @@ public class Tz3Factory : MonoBehaviour {
     static Tz3Factory self;
     [SerializeField] GameObject nISqForceOrg;
     [SerializeField] TextMesh kariCaller;
-    static Dictionary<string, int> ho;
 
     public static void EnemyDead(Tz3Enemy kore) {
 

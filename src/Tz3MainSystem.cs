@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using LitJson;
 using UnityEngine;
 using UnityEngine.UI;
-using System;
 
 public class Tz3MainSystem : MonoBehaviour
 {
@@ -36,7 +35,6 @@ public class Tz3MainSystem : MonoBehaviour
     GameObject menu;
 
     Tz3Json stageData;
-    static Dictionary<string, int> hq;
 
     public static bool IsTutorial
     {

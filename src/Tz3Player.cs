@@ -53,7 +53,7 @@ public class Tz3Player : MonoBehaviour {
     }
 
     public float HPRatio {
-        get { return (float)hp / (float)maxhp; }
+        get { return (float)hp / maxhp; }
     }
 
     public int Next() {

@@ -78,8 +78,8 @@ public class Tz3PlayerManager : MonoBehaviour {
         players = new Tz3Player[2];
         // The prefab name must match a resource under Player/ that carries a Tz3Player, or this
         // throws.
-        players [0] = (Instantiate(Resources.Load("Player/" + _1stUnit) as GameObject) as GameObject).GetComponent<Tz3Player>();
-        players [1] = (Instantiate(Resources.Load("Player/" + _2ndUnit) as GameObject) as GameObject).GetComponent<Tz3Player>();
+        players [0] = Instantiate(Resources.Load("Player/" + _1stUnit) as GameObject).GetComponent<Tz3Player>();
+        players [1] = Instantiate(Resources.Load("Player/" + _2ndUnit) as GameObject).GetComponent<Tz3Player>();
         players [0].name = _1stUnit;
         players [1].name = _2ndUnit;
         players [0].transform.SetParent(transform);
