@@ -394,16 +394,16 @@ public class Tz3Enemy : MonoBehaviour
 		myRenderer.material.SetInt("_Damage", 0);
 	}
 
-	public bool CheckHit (int num, out bool clit)
+	public bool CheckHit (int num, out bool critical)
 	{
 		int x2 = num % 9;
 		int y2 = num / 9;
-		clit = false;
+		critical = false;
 		// Weak points are checked first so a cell that is both weak and damageable reports a
 		// critical hit. k indexes the w-wide footprint.
 		foreach (int k in weakPoint) {
 			if (x2 == x + k % w && y2 == y + k / w) {
-				clit = true;
+				critical = true;
 				return true;
 			}
 		}

@@ -73,9 +73,9 @@ public class Tz3EnemyManager : MonoBehaviour {
 
     public static void OzoEternal() {
         foreach (var item in self.enemies) {
-            var diamond = item.GetComponent<Ozo>();
-            if (diamond == null) continue;
-            diamond.Eternal = true;
+            var ozo = item.GetComponent<Ozo>();
+            if (ozo == null) continue;
+            ozo.Eternal = true;
         }
     }
 
@@ -85,33 +85,33 @@ public class Tz3EnemyManager : MonoBehaviour {
     /// </summary>
     int _AttackerCall(int num, Tz3Attacker kore) {
         int plus = 0;
-        bool kousen = false;
+        bool critical = false;
         foreach (var item in enemies) {
-            int cityuu = -1;
-            float mitai = 0;
-            bool nanka = false;
+            int hitCell = -1;
+            float hitDelay = 0;
+            bool hit = false;
             foreach (var subitem in kore.ptss) {
                 // Offsets that leave the 9x9 board are dropped, so e.g. cell 0 with offset (-1,0)
                 // never wraps to the row above.
-                int ume = num % 9 + subitem.x;
-                int uu = num / 9 + subitem.y;
-                if (ume < 0 || uu < 0 || ume >= 9 || uu >= 9) continue;
-                int nun = uu * 9 + ume;
+                int cx = num % 9 + subitem.x;
+                int cy = num / 9 + subitem.y;
+                if (cx < 0 || cy < 0 || cx >= 9 || cy >= 9) continue;
+                int cell = cy * 9 + cx;
                 // Items are skipped unless they carry an Ozo component.
                 if(!item.IsEnemy && item.GetComponent<Ozo>()==null) continue;
-                if (item.CheckHit(nun, out kousen)) {
-                    nanka = true;
-                    if (cityuu == -1 || mitai > subitem.d) {
-                        cityuu = nun;
-                        mitai = subitem.d;
+                if (item.CheckHit(cell, out critical)) {
+                    hit = true;
+                    if (hitCell == -1 || hitDelay > subitem.d) {
+                        hitCell = cell;
+                        hitDelay = subitem.d;
                     }
                 }
             }
-            if (nanka) {
+            if (hit) {
                 plus += kore.damage;
-                // kousen holds the value from the last CheckHit call for this target, and when
+                // critical holds the value from the last CheckHit call for this target, and when
                 // true it multiplies both damage and shield by 4.
-                StartCoroutine(item.DamageDelay(kore.damage * ((kousen) ? 4 : 1), cityuu, 0, kore.shield * ((kousen) ? 4 : 1), mitai));
+                StartCoroutine(item.DamageDelay(kore.damage * ((critical) ? 4 : 1), hitCell, 0, kore.shield * ((critical) ? 4 : 1), hitDelay));
             }
         }
         return plus;
@@ -127,12 +127,12 @@ public class Tz3EnemyManager : MonoBehaviour {
                 itemStack.AddLast(i);
             }
         }
-        int paneru = itemStack.Count;
-        int kiragi = Random.Range(0, paneru);
+        int count = itemStack.Count;
+        int pick = Random.Range(0, count);
         var node = itemStack.First;
         // LinkedList has no indexer, so the list is walked node by node; this costs O(n), which is
         // fine at this size.
-        for (int i = 0; i < kiragi; ++i) node = node.Next;
+        for (int i = 0; i < pick; ++i) node = node.Next;
         int ret = node.Value;
         itemStack.Remove(node);
         return ret;
@@ -147,76 +147,76 @@ public class Tz3EnemyManager : MonoBehaviour {
 
        bool[] outerCandidate = new bool[81];
         bool[] innerCandidate = new bool[81];
-         List<int> nses = new List<int>();
-        List<int> nices = new List<int>();
-        int cat = 0;
-        for (int sozx = 0; sozx < 9; sozx++) {
-            for (int sozy = 0; sozy < 9; sozy++) {
-                int l = sozy * 9 + sozx;
+         List<int> outerSpots = new List<int>();
+        List<int> innerSpots = new List<int>();
+        int freeCount = 0;
+        for (int cx = 0; cx < 9; cx++) {
+            for (int cy = 0; cy < 9; cy++) {
+                int cell = cy * 9 + cx;
                 // rx and ry give the gap from the rect's nearest edge, so a cell inside the
                 // footprint counts as 0. With w 2 at x 3, column 4 gives 0 and column 6 gives 2.
-                int rx = (sozx - kare.x);
+                int rx = (cx - kare.x);
                 if (rx > 0) rx = Mathf.Max(rx - kare.w + 1, 0);
-                int ry = (sozy - kare.y);
+                int ry = (cy - kare.y);
                 if (ry > 0) ry = Mathf.Max(ry - kare.h + 1, 0);
                 if (!once && rx * rx + ry * ry > (kare.moveMax + 0.5f) * (kare.moveMax + 0.5f)) continue;
 
                 // Only an outer enemy may use the ring of border cells in the first pass.
-                if (kare.outer || ((sozx != 0 && sozx < 8) && (sozy != 0 && sozy < 8))) {
-                    outerCandidate[l] = true;
+                if (kare.outer || ((cx != 0 && cx < 8) && (cy != 0 && cy < 8))) {
+                    outerCandidate[cell] = true;
                 }
 
-                innerCandidate[l] = true;
+                innerCandidate[cell] = true;
                 foreach (var item in enemies) {
-                    bool maida = false;
+                    bool isChild = false;
                     if (item == kare) {//if same
                         continue;
                     }
                     foreach (var subitem in kare.children) {//if child
-                        if (subitem == item) maida = true;
+                        if (subitem == item) isChild = true;
                     }
-                    if (maida) continue;
-                    if (item.CheckRect(l)) {
-                        outerCandidate[l] = false;
-                        innerCandidate[l] = false;
+                    if (isChild) continue;
+                    if (item.CheckRect(cell)) {
+                        outerCandidate[cell] = false;
+                        innerCandidate[cell] = false;
                         break;
                     }
                 }
             }
         }
-        for (int doz = 0; doz < 9 - kare.h + 1; doz++) {
-            for (int joz = 0; joz < 9 - kare.w + 1; joz++) {
-                bool heya = true;
-                bool omoya = true;
-                for (int kishi = 0; kishi < kare.h; kishi++) {
-                    for (int za = 0; za < kare.w; za++) {
-                        int tako = (doz + kishi) * 9 + (joz + za);
-                        if (!outerCandidate[tako]) heya = false;
-                        if (!innerCandidate[tako]) omoya = false;
+        for (int top = 0; top < 9 - kare.h + 1; top++) {
+            for (int left = 0; left < 9 - kare.w + 1; left++) {
+                bool outerFits = true;
+                bool innerFits = true;
+                for (int dy = 0; dy < kare.h; dy++) {
+                    for (int dx = 0; dx < kare.w; dx++) {
+                        int cell = (top + dy) * 9 + (left + dx);
+                        if (!outerCandidate[cell]) outerFits = false;
+                        if (!innerCandidate[cell]) innerFits = false;
                     }
                 }
-                if (heya)nses.Add(doz * 9 + joz);
-                if (omoya) nices.Add(doz * 9 + joz);
+                if (outerFits)outerSpots.Add(top * 9 + left);
+                if (innerFits) innerSpots.Add(top * 9 + left);
             }
         }
-        // With no spot even allowing border cells, the enemy stays where it is. cat only feeds the
-        // log.
-        if (nices.Count == 0) {
+        // With no spot even allowing border cells, the enemy stays where it is. freeCount only feeds
+        // the log.
+        if (innerSpots.Count == 0) {
             for (int i = 1; i < 8; i++) {
                 for (int j = 1; j < 8; j++) {
-                    if (outerCandidate[j * 9 + i]) cat++;
+                    if (outerCandidate[j * 9 + i]) freeCount++;
                 }
             }
-            Debug.Log(kare.name + " warning: space is too narrow : " + cat);
+            Debug.Log(kare.name + " warning: space is too narrow : " + freeCount);
             return;
         }
         // The border is used only when no inner spot fits.
-        if (nses.Count == 0) {
+        if (outerSpots.Count == 0) {
             Debug.Log(kare.name + " use can3. ");
-            kare.SetXY(nices[Random.Range(0, nices.Count)],once);
+            kare.SetXY(innerSpots[Random.Range(0, innerSpots.Count)],once);
             
         } else {
-            kare.SetXY(nses[Random.Range(0, nses.Count)],once);
+            kare.SetXY(outerSpots[Random.Range(0, outerSpots.Count)],once);
         }
     }
 
@@ -227,8 +227,7 @@ public class Tz3EnemyManager : MonoBehaviour {
     void Death(Tz3Enemy kore) {
         if (kore == null || kore.gameObject == null)return;
         Tz3Factory.EnemyDead(kore);
-        bool kiseki = kore.greed;
-        itemcounter += kore.haveItem+((kiseki)?4:0);
+        itemcounter += kore.haveItem+((kore.greed)?4:0);
         Destroy(kore.gameObject);
         enemies.Remove(kore);
     }
@@ -315,7 +314,7 @@ public class Tz3EnemyManager : MonoBehaviour {
     /// </summary>
     public bool AttackEnemies(int num, int damage, ref bool stun, int flag, int bShield) {
         bool touched;
-        bool sukimaumai = false;
+        bool landed = false;
         foreach (var item in enemies) {
             if (item.CheckHit(num,out touched)) {
                 if (touched) {
@@ -324,32 +323,32 @@ public class Tz3EnemyManager : MonoBehaviour {
                 if (item.Damage(damage * ((touched) ? 4 : 1), num, flag, bShield * ((touched) ? 4 : 1),false)) {
                     stun = true;
                 }
-                if (!item.birth) sukimaumai = true;
+                if (!item.birth) landed = true;
             }
         }
-        return sukimaumai;
+        return landed;
     }
 
     public void FixPop(Tz3EnData kore) {
         // A count c of 0 or less still spawns one enemy.
         for (int i = 0; i < Mathf.Max(1,kore.c); i++) {
-            var tora = Instantiate( Resources.Load("Enemies/" + kore.code)as GameObject ).GetComponent<Tz3Enemy>();
-            tora.transform.SetParent(transform);
-            tora.transform.localScale = new Vector3(1, 1, 1);
-            tora.gameObject.SetActive(true);
-            tora.haveItem = kore.item;
-            tora.SetXY(kore.x + kore.y * 9, true);
+            var enemy = Instantiate( Resources.Load("Enemies/" + kore.code)as GameObject ).GetComponent<Tz3Enemy>();
+            enemy.transform.SetParent(transform);
+            enemy.transform.localScale = new Vector3(1, 1, 1);
+            enemy.gameObject.SetActive(true);
+            enemy.haveItem = kore.item;
+            enemy.SetXY(kore.x + kore.y * 9, true);
             // The fixed spot is set first, so when r is true EnemyMove picks from the whole board.
-            if (kore.r) EnemyMove(tora, true);
-            enemies.AddLast(tora);
+            if (kore.r) EnemyMove(enemy, true);
+            enemies.AddLast(enemy);
 
-            var nazo = Instantiate(lifeBarOrg);
-            tora.SetLifebar(nazo);
+            var bar = Instantiate(lifeBarOrg);
+            enemy.SetLifebar(bar);
 
             // A shield is made only when firstArmor is above -10.
-            if(tora.firstArmor>-10) {
-                var heraldon = Instantiate(shieldOrg);
-                tora.SetShield(heraldon);
+            if(enemy.firstArmor>-10) {
+                var shield = Instantiate(shieldOrg);
+                enemy.SetShield(shield);
             }
         }
     }
@@ -359,19 +358,19 @@ public class Tz3EnemyManager : MonoBehaviour {
     /// item and it moves nearby.
     /// </summary>
     void ItemDrop(int orgNum,bool isFix=false) {
-        int nase;
-        if (isFix) nase = 1;
-        else nase = PopStack();
+        int kind;
+        if (isFix) kind = 1;
+        else kind = PopStack();
         
-        Tz3Enemy pola = Instantiate( itemOrgs[nase]).GetComponent<Tz3Enemy>();
-        pola.transform.SetParent(transform);
-        pola.transform.localScale = new Vector3(1, 1, 1);
-        pola.gameObject.SetActive(true);
-        pola.SetXY(orgNum, true);
-        if(!isFix)EnemyMove(pola, false);
-        else  pola.birth = false;
-        enemies.AddLast(pola);
-        pola.SetLifebar(Instantiate(lifeBarOrg));
+        Tz3Enemy item = Instantiate( itemOrgs[kind]).GetComponent<Tz3Enemy>();
+        item.transform.SetParent(transform);
+        item.transform.localScale = new Vector3(1, 1, 1);
+        item.gameObject.SetActive(true);
+        item.SetXY(orgNum, true);
+        if(!isFix)EnemyMove(item, false);
+        else  item.birth = false;
+        enemies.AddLast(item);
+        item.SetLifebar(Instantiate(lifeBarOrg));
     }
 
     /* ----------------------- */
@@ -410,30 +409,30 @@ public class Tz3EnemyManager : MonoBehaviour {
     /// Items are removed first so the blasts cannot hit them.
     /// </summary>
     public static void TurnToMalice() {
-        var k = new List<int>();
-        var sigma = new List<LinkedListNode<Tz3Enemy>>();
+        var cells = new List<int>();
+        var items = new List<LinkedListNode<Tz3Enemy>>();
         for (var node = self.enemies.First; node != null; node = node.Next) {
             if (!node.Value.IsEnemy) {
                 // The cell is stored as y*9+x, the board index form used elsewhere.
-                k.Add(node.Value.y * 9 + node.Value.x);
-                sigma.Add(node);
+                cells.Add(node.Value.y * 9 + node.Value.x);
+                items.Add(node);
             }
         }
 
-        foreach (var item in sigma) {
+        foreach (var item in items) {
             Destroy(item.Value.gameObject);
             self.enemies.Remove(item);
         }
-        Pts[] zeta = new Pts[9];
-        int rho = 0;
+        Pts[] blast = new Pts[9];
+        int ptr = 0;
         for (int i = -1; i < 2; i++) {
             for (int j = -1; j < 2; j++) {
-                zeta[rho++] = new Pts(i, j, 0);
+                blast[ptr++] = new Pts(i, j, 0);
             }
         }
 
-        foreach (var item in k) {
-            AttackerCall(item, new Tz3Attacker(zeta,Random.Range(0,256)+128,8));
+        foreach (var item in cells) {
+            AttackerCall(item, new Tz3Attacker(blast,Random.Range(0,256)+128,8));
         }
     }
 
@@ -446,16 +445,16 @@ public class Tz3EnemyManager : MonoBehaviour {
     }
 
     public static Tz3Enemy Summon(int orgNum,GameObject kore) {
-        var fuz = Instantiate(kore).GetComponent<Tz3Enemy>();
-        fuz.transform.SetParent(self.transform);
-        fuz.transform.localScale = new Vector3(1, 1, 1);
-        fuz.gameObject.SetActive(true);
-        fuz.SetXY(orgNum, true);
-        fuz.birth = false;
-        self.enemies.AddLast(fuz);
-        fuz.SetLifebar(Instantiate(self.lifeBarOrg));
-        fuz.SetShield(Instantiate(self.shieldOrg));
-        return fuz;
+        var enemy = Instantiate(kore).GetComponent<Tz3Enemy>();
+        enemy.transform.SetParent(self.transform);
+        enemy.transform.localScale = new Vector3(1, 1, 1);
+        enemy.gameObject.SetActive(true);
+        enemy.SetXY(orgNum, true);
+        enemy.birth = false;
+        self.enemies.AddLast(enemy);
+        enemy.SetLifebar(Instantiate(self.lifeBarOrg));
+        enemy.SetShield(Instantiate(self.shieldOrg));
+        return enemy;
     }
 
     /// <summary>

@@ -12,26 +12,26 @@ public class Tz3Factory : MonoBehaviour {
 
     public static void EnemyDead(Tz3Enemy kore) {
 
-        // w*2/2 equals w for ints. The sprite splits into w by h chips centred on the enemy, so w
-        // 2 gives offsets -0.5 and 0.5.
-        int ki = kore.w  * 2 / 2;
-        int ku = kore.h  * 2 / 2;
+        // The sprite splits into w by h chips centred on the enemy, so w 2 gives offsets -0.5 and
+        // 0.5.
+        int cols = kore.w;
+        int rows = kore.h;
         // One material copy is shared by all the chips of this enemy.
         var mat = Instantiate( self.deadTest.GetComponent<Renderer>().material);
         mat.SetTexture("_MainTex", kore.GetComponentInChildren< Renderer>().material.GetTexture("_MainTex"));
-        float zusan = 1f / ki;
-        float nkcn = 1f / ku;
+        float chipW = 1f / cols;
+        float chipH = 1f / rows;
 
-        for (int yk = 0; yk < ku; yk++) {
-            for (int km = 0; km < ki; km++) {
-                var x = Instantiate(self.deadTest);
-                x.gameObject.SetActive(true);
-                x.GetComponent<MeshRenderer>().material=mat;
-                x.MakeChip(km * zusan, yk * nkcn,zusan,nkcn);
-                x.transform.SetParent(kore.transform.parent);
-                x.transform.localScale = Vector3.one * 1;
-                x.transform.localPosition = kore.transform.localPosition +
-                    1 * (new Vector3(km, yk, 0) - new Vector3(ki - 1, ku - 1, 0) * 0.5f);
+        for (int row = 0; row < rows; row++) {
+            for (int col = 0; col < cols; col++) {
+                var chip = Instantiate(self.deadTest);
+                chip.gameObject.SetActive(true);
+                chip.GetComponent<MeshRenderer>().material=mat;
+                chip.MakeChip(col * chipW, row * chipH,chipW,chipH);
+                chip.transform.SetParent(kore.transform.parent);
+                chip.transform.localScale = Vector3.one * 1;
+                chip.transform.localPosition = kore.transform.localPosition +
+                    1 * (new Vector3(col, row, 0) - new Vector3(cols - 1, rows - 1, 0) * 0.5f);
             }
         }
     }
@@ -49,15 +49,15 @@ public class Tz3Factory : MonoBehaviour {
     /// </summary>
     public static void DemandObj(string code,int num) {
         var pos = new Vector3(num % 9 - 4, num / 9 - 4, 0);
-        GameObject neko;
+        GameObject obj;
         switch (code) {
             case "nISq":
-                neko = Instantiate(self.nISqForceOrg, pos, Quaternion.identity) as GameObject;
+                obj = Instantiate(self.nISqForceOrg, pos, Quaternion.identity) as GameObject;
                 break;
             default:
                 return;
         }
-        neko.SetActive(true);
+        obj.SetActive(true);
     }
 
     private void Awake() {

@@ -36,10 +36,10 @@ public class Tz3GridManager : MonoBehaviour {
                     gridStack.AddLast(i);
             }
         }
-        int paneru = gridStack.Count;
-        int kiragi = Random.Range(0, paneru);
+        int count = gridStack.Count;
+        int pick = Random.Range(0, count);
         var node = gridStack.First;
-        for (int i = 0; i < kiragi; ++i) node = node.Next;
+        for (int i = 0; i < pick; ++i) node = node.Next;
         int ret = node.Value;
         gridStack.Remove(node);
         return ret;
@@ -51,11 +51,11 @@ public class Tz3GridManager : MonoBehaviour {
     }
 
     int CountCore() {
-        int tar = 0;
+        int count = 0;
         for (int i = 0; i < 81; i++) {
-            if (grids[i].Core != 0) tar++;
+            if (grids[i].Core != 0) count++;
         }
-        return tar;
+        return count;
     }
 
 

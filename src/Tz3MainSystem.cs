@@ -121,24 +121,24 @@ public class Tz3MainSystem : MonoBehaviour
         }
     }
 
-    IEnumerator ASD()
+    IEnumerator RunOD()
     {
         yield return StartCoroutine(pManager.OD());
-        ooo = false;
+        odRunning = false;
     }
 
     /// <summary>
-    /// Runs the overdrive. ooo stays true until pManager.OD finishes, because ASD clears it.
-    /// Meanwhile a new double-click is still polled, and oding is cleared up front so that click
-    /// can queue another overdrive. Dead enemies are cleared afterwards.
+    /// Runs the overdrive. odRunning stays true until pManager.OD finishes, because RunOD clears
+    /// it. Meanwhile a new double-click is still polled, and oding is cleared up front so that
+    /// click can queue another overdrive. Dead enemies are cleared afterwards.
     /// </summary>
     IEnumerator ODWork()
     {
-        t23 = true;
-        ooo = true;
+        odStarted = true;
+        odRunning = true;
         oding = false;
-        StartCoroutine(ASD());
-        while (ooo)
+        StartCoroutine(RunOD());
+        while (odRunning)
         {
             yield return null;
             ODCheck();
@@ -340,7 +340,7 @@ public class Tz3MainSystem : MonoBehaviour
         Application.LoadLevel("MainMenu");
     }
 
-    string TS
+    string TweetText
     {
         get
         {
@@ -355,7 +355,7 @@ public class Tz3MainSystem : MonoBehaviour
     void Tweet()
     {
         // The text is URL-escaped because mission and unit names go into a query string.
-        string url = "http://twitter.com/intent/tweet?text=" + WWW.EscapeURL(TS);
+        string url = "http://twitter.com/intent/tweet?text=" + WWW.EscapeURL(TweetText);
         Application.OpenURL(url);
     }
 
@@ -386,7 +386,7 @@ public class Tz3MainSystem : MonoBehaviour
     {
         if (Input.GetMouseButton(1) && rightTime < Time.time - 0.2f)
         {
-            t21 = true;
+            swapped = true;
             pManager.Change();
             rightTime = Time.time + 3000;
         }
@@ -418,10 +418,10 @@ public class Tz3MainSystem : MonoBehaviour
         }
     }
 
-    public static bool t24 = false;
-    bool t21 = false;
-    bool t22 = false;
-    bool t23 = false;
+    public static bool playerDamaged = false;
+    bool swapped = false;
+    bool boosted = false;
+    bool odStarted = false;
 
     private void CreateAttack(int num)
     {
@@ -656,7 +656,7 @@ public class Tz3MainSystem : MonoBehaviour
                         Rez.SetTask("First", 16, 999);
                     }
                     kiseki.Add(b);
-                    t1 = true;
+                    dragged = true;
                 }
                 // Moving back onto the second-to-last cell removes the last one, so dragging
                 // backwards undoes the line step by step.
@@ -688,7 +688,7 @@ public class Tz3MainSystem : MonoBehaviour
                     // lines fixed this turn, capped at 3 + 0.5*WhaterBoost. Lines 1, 2 and 4 add
                     // 1, about 0.71 and 0.5 seconds.
                     bombTimer = Mathf.Min(3f + Tz3PlayerManager.WhaterBoost * 0.5f, bombTimer + 1 / Mathf.Sqrt(++bombCombo));
-                    t2 = true;
+                    lineFixed = true;
                 }
                 else if (!Input.GetMouseButton(0))
                 {
@@ -758,10 +758,10 @@ public class Tz3MainSystem : MonoBehaviour
                         }
                     }
                     bool stun = false;
-                    bool tgte = enemyManager.CheckEnemies(num);
+                    bool hasEnemy = enemyManager.CheckEnemies(num);
                     // On a cell with an enemy, the step is held (the cell is not removed) until
                     // canAtk, which the 8-pulse sets. Empty cells advance at once.
-                    if (canAtk || !tgte)
+                    if (canAtk || !hasEnemy)
                     {
                         CreateAttack(num);
                         combo++;
@@ -771,9 +771,8 @@ public class Tz3MainSystem : MonoBehaviour
                         // Bit flags collected from the boost and passed to AttackEnemies: 1, 2, 4,
                         // 8 and 16 come from different units.
                         int flag = 0;
-                        if (tgte)
+                        if (hasEnemy)
                         {
-                            Vector3 objpos = new Vector3(num % 9 - 4, num / 9 - 4, 0);
                             pManager.AddSkill(2);
                             // ds is passed to AttackEnemies along with flag. Some boosts replace
                             // the default of 2 with 6 or 0.
@@ -781,7 +780,7 @@ public class Tz3MainSystem : MonoBehaviour
                             bool boost = pManager.Boost();
                             if (boost)
                             {
-                                t22 = true;
+                                boosted = true;
                                 switch (Tz3PlayerManager.Forward.name)
                                 {
                                     case "Stigma":
@@ -912,7 +911,7 @@ public class Tz3MainSystem : MonoBehaviour
                                     node.Value.AddLast(-1);
                                     node.Value.AddLast(-1);
                                 }
-                                t4 = true;
+                                enemyHit = true;
                             }
                         }
                         node.Value.RemoveLast();
@@ -924,10 +923,10 @@ public class Tz3MainSystem : MonoBehaviour
                 }
                 if (node.Value.Count == 0)
                 {
-                    LinkedListNode<LinkedList<int>> noder = node;
+                    LinkedListNode<LinkedList<int>> finished = node;
                     RegistLine(num);
                     node = node.Next;
-                    runningLine.Remove(noder);
+                    runningLine.Remove(finished);
                     continue;
                 }
                 node = node.Next;
@@ -959,10 +958,10 @@ public class Tz3MainSystem : MonoBehaviour
         }
     }
 
-    bool t1;
-    bool t2;
-    bool t4;
-    bool ooo;
+    bool dragged;
+    bool lineFixed;
+    bool enemyHit;
+    bool odRunning;
 
     bool pause;
 
@@ -1015,7 +1014,7 @@ public class Tz3MainSystem : MonoBehaviour
         while (true)
         {
             CalcCursor(true);
-            if (!Input.GetMouseButton(0) && t1)
+            if (!Input.GetMouseButton(0) && dragged)
             {
                 break;
             }
@@ -1036,7 +1035,7 @@ public class Tz3MainSystem : MonoBehaviour
         while (true)
         {
             CalcCursor(true);
-            if (t2)
+            if (lineFixed)
             {
                 break;
             }
@@ -1083,8 +1082,8 @@ public class Tz3MainSystem : MonoBehaviour
         do { yield return null; } while (!Input.GetMouseButtonDown(0));
         nISq.Talk("まあ適当に練習するがいい\nとりあえずは２回程度\n継ぎ足してみようか", true);
         do { yield return null; } while (!Input.GetMouseButtonDown(0));
-        bool t3 = false;
-        bool t3r = false;
+        bool drillDone = false;
+        bool skilled = false;
         int loop = 0;
         while (true)
         {
@@ -1113,17 +1112,17 @@ public class Tz3MainSystem : MonoBehaviour
             // the remark about being skilled.
             if (tcount >= 3)
             {
-                t3 = true;
+                drillDone = true;
             }
             if (tcount >= 6)
             {
-                t3r = true;
+                skilled = true;
             }
             bWalker.ComboEnd();
             Rez.SetTask("Finish", 1, 999);
             Eraser();
             yield return new WaitForSeconds(0.7f);
-            if (t3)
+            if (drillDone)
             {
                 break;
             }
@@ -1140,7 +1139,7 @@ public class Tz3MainSystem : MonoBehaviour
             stigma.Talk("手間取ったな", true);
         }
         do { yield return null; } while (!Input.GetMouseButtonDown(0));
-        if (t3r)
+        if (skilled)
         {
             nISq.Talk("ああ……というか繋げすぎだ",true);
             do { yield return null; } while (!Input.GetMouseButtonDown(0));
@@ -1209,7 +1208,7 @@ public class Tz3MainSystem : MonoBehaviour
             Rez.SetTask("Finish", 1, 999);
             Eraser();
             yield return new WaitForSeconds(0.7f);
-            if (t4)
+            if (enemyHit)
             {
                 break;
             }
@@ -1291,7 +1290,7 @@ public class Tz3MainSystem : MonoBehaviour
     IEnumerator TutorialLoop2()
     {
         #region stegma1
-        t24 = false;
+        playerDamaged = false;
         Tz3Factory.Caller("Tutorial");
         yield return new WaitForSeconds(1.25f);
         Actor stigma = Tz3PlayerManager.Forward.GetComponentInChildren<Actor>();
@@ -1323,7 +1322,7 @@ public class Tz3MainSystem : MonoBehaviour
         do { yield return null; } while (!Input.GetMouseButtonDown(0)); 
         #endregion
         #region eno1
-        while (!t21)
+        while (!swapped)
         {
             PartyControl();
             yield return null;
@@ -1469,8 +1468,8 @@ public class Tz3MainSystem : MonoBehaviour
             bWalker.ComboEnd();
             Eraser();
             yield return new WaitForSeconds(0.7f);
-            // t22 is set only when a boost actually fired during AttackWork.
-            if (t22)
+            // boosted is set only when a boost actually fired during AttackWork.
+            if (boosted)
             {
                 break;
             }
@@ -1520,8 +1519,8 @@ public class Tz3MainSystem : MonoBehaviour
             {
                 yield return StartCoroutine(ODWork());
             }
-            // Ends once an overdrive has started (t23) and the left button is released.
-            if (!Input.GetMouseButton(0) && t23)
+            // Ends once an overdrive has started (odStarted) and the left button is released.
+            if (!Input.GetMouseButton(0) && odStarted)
             {
                 break;
             }
@@ -1566,8 +1565,9 @@ public class Tz3MainSystem : MonoBehaviour
         stigma.Talk("というわけで\nプレイヤーよ！\n犠牲者を選ぶがよい！",true);
         do { yield return null; } while (!Input.GetMouseButtonDown(0));
         enemyManager.Run();
-        // t24 is a static flag set outside this class. Swapping stays possible until it is set.
-        while (!t24)
+        // playerDamaged is a static flag the player manager sets when an enemy attack gets through.
+        // Swapping stays possible until it is set.
+        while (!playerDamaged)
         {
             PartyControl();
             yield return null;

@@ -282,7 +282,7 @@ public class Tz3PlayerManager : MonoBehaviour {
         // Integer division rounds down.
         d = d * 4 / (norplus + 4);
         DamageFrag(d);
-        Tz3MainSystem.t24 = true;
+        Tz3MainSystem.playerDamaged = true;
     }
 
     public static void DamageFrag(int value) {
