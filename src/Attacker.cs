@@ -43,36 +43,36 @@ public class Attacker : MonoBehaviour
 	
 	void OnTriggerStay(Collider kore)
 	{
-		var clia = kore.GetComponent<Battler>();
-		if (clia == null)
+		var target = kore.GetComponent<Battler>();
+		if (target == null)
 		{
 			return;
 		}
 		// Same tag means same side, so allies never hit each other.
-		if (clia.tag == gameObject.tag)
+		if (target.tag == gameObject.tag)
 		{
 			return;
 		}
         
         // The target refuses a repeat hit from this attacker until interval seconds have passed
         // since the last accepted one.
-        if (!clia.myLive.CheckLog(this, interval))
+        if (!target.myLive.CheckLog(this, interval))
         {
             return;
         }
 		Sound2.PlaySE("fire5", true);
-		clia.myLive.HitStop(stop);
+		target.myLive.HitStop(stop);
 		if(myLive != null)
 		{
 			// Knockback x is flipped when the owner faces left (Dir true), so blow (2, 1) becomes
 			// (-2, 1).
-			clia.myLive.DamageWork(Vector2.Scale(blow, new Vector2(myLive.Dir?-1:1, 1f)));
+			target.myLive.DamageWork(Vector2.Scale(blow, new Vector2(myLive.Dir?-1:1, 1f)));
 			// The owner freezes for the same time as the target.
 			myLive.FeedBack(stop);
 		}
 		else
 		{
-			clia.myLive.DamageWork(Vector2.Scale(blow, new Vector2(1f, 1f)));
+			target.myLive.DamageWork(Vector2.Scale(blow, new Vector2(1f, 1f)));
 		}
 	}
 }

@@ -17,22 +17,22 @@ public class BackWalker : MonoBehaviour
 
 	IIR1d toSpeed = new IIR1d (0f);
 	float combo;
-	float kht;
+	float accel;
 	[SerializeField]
 	Renderer renderer;
-	bool cm;
+	bool comboEnded;
 
 	int cCount;
 	public void ComboEnd ()
 	{
-		cm = true;
+		comboEnded = true;
 	}
 
 	public float Combo {
 		set {
 			combo = value;
 			cCount++;
-			cm = false;
+			comboEnded = false;
 		}
 	}
 
@@ -44,7 +44,7 @@ public class BackWalker : MonoBehaviour
 	{
 		// Each burst adds at least 2; the Start loop decays it about 1% plus 0.0125 per 0.025 s
 		// tick.
-		kht += 2f + level * 0.8f;
+		accel += 2f + level * 0.8f;
 	}
 
 	float quake;
@@ -71,20 +71,20 @@ public class BackWalker : MonoBehaviour
 				} else {
 					neQ = Random.rotation;
 				}
-				ppp = 0;
+				turnRatio = 0;
 				cCount -= 40;
 			}
-			ppp = Mathf.Clamp01 (ppp + 0.025f);
+			turnRatio = Mathf.Clamp01 (turnRatio + 0.025f);
 			// Cosine ease from 0 to 1 over 40 ticks of 0.025 s, about 1 s.
-			center.localRotation = Quaternion.Slerp (noQ, neQ, Mathf.Cos (ppp * Mathf.PI) * -0.5f + 0.5f);
+			center.localRotation = Quaternion.Slerp (noQ, neQ, Mathf.Cos (turnRatio * Mathf.PI) * -0.5f + 0.5f);
 			
 			toSpeed.SetHz (0.05f);
-			kht = Mathf.Max (kht * 0.99f - 0.0125f, 0f);
-			if (cm) {
+			accel = Mathf.Max (accel * 0.99f - 0.0125f, 0f);
+			if (comboEnded) {
 				combo = Mathf.Max (combo - 1f, 0f);
 			}
-			// Speed never drops below 1. For example, combo 10 with kht 0 gives 6.
-			float calcSpeed = combo / 2f + 1f + kht;
+			// Speed never drops below 1. For example, combo 10 with accel 0 gives 6.
+			float calcSpeed = combo / 2f + 1f + accel;
 
 			calcSpeed = Mathf.Max (1f, calcSpeed);
 			f = Mathf.Lerp (f, calcSpeed, 0.05f);
@@ -101,7 +101,7 @@ public class BackWalker : MonoBehaviour
 			yield return new WaitForSeconds (0.025f);
 		}
 	}
-	float ppp;
+	float turnRatio;
 	[SerializeField]
 	private float f;
 }

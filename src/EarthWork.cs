@@ -8,22 +8,22 @@ public class EarthWork : MonoBehaviour
 {
 	void OnCollisionStay(Collision kore)
 	{
-		var ple = kore.gameObject.GetComponent<Lives>();
+		var lives = kore.gameObject.GetComponent<Lives>();
 		
-		if (ple == null)
+		if (lives == null)
 		{
 			return;
 		}
-		ple.EarthWork();
+		lives.EarthWork();
 	}
 	
 	void OnCollisionEnter(Collision kore)
 	{
-		var ple = kore.gameObject.GetComponent<Lives>();
-		if (ple == null)
+		var lives = kore.gameObject.GetComponent<Lives>();
+		if (lives == null)
 		{
 			return;
 		}
-		ple.EarthWork();
+		lives.EarthWork();
 	}
 }

@@ -44,12 +44,12 @@ public class Lives : Actor
 		stopTime = Time.time + time;
 	}
 
-    private class ATT
+    private class HitEntry
     {
         public Attacker kore;
         public float t;
     }
-    LinkedList<ATT> hitLog = new LinkedList<ATT>();
+    LinkedList<HitEntry> hitLog = new LinkedList<HitEntry>();
     /// <summary>
     /// Expired entries are dropped from the front; one left behind a later expiry is skipped.
     /// </summary>
@@ -59,17 +59,17 @@ public class Lives : Actor
         {
             hitLog.RemoveFirst();
         }
-        foreach (ATT at in hitLog)
+        foreach (HitEntry at in hitLog)
         {
             if (kore == at.kore && at.t >= Time.time)
             {
                 return false;
             }
         }
-        ATT at2 = new ATT();
-        at2.t = Time.time + interval;
-        at2.kore = kore;
-        hitLog.AddLast(at2);
+        HitEntry entry = new HitEntry();
+        entry.t = Time.time + interval;
+        entry.kore = kore;
+        hitLog.AddLast(entry);
         return true;
     }
 	

@@ -41,7 +41,6 @@ public class MainSystem : MonoBehaviour {
 		// Waits one second, then runs 720 frames and writes a PNG every third one, 240 files,
 		// logging every 60 frames.
 		yield return new WaitForSeconds(1f);
-		float nn = Time.time;
 		for (var i = 0; i < 12 * 60 * 1; i++)
 		{
 			if (i % 60 == 0)

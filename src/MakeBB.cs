@@ -21,32 +21,32 @@ public class MakeBB : MonoBehaviour {
 
 		// The tube runs from -16 to 16 in z; uv y follows the same span so the texture repeats
 		// along it.
-		const int mg = 16;
+		const int halfLength = 16;
 		// The last two vertices repeat the first two with u = 4 so the seam wraps the texture
 		// cleanly.
 		Vector3[] vertices = new[]{
-			new Vector3(-1.0f,-1.0f,-mg),
-			new Vector3(-1.0f,-1.0f,mg),
-			new Vector3(1.0f,-1.0f,-mg),
-			new Vector3(1.0f,-1.0f,mg),
-			new Vector3(1.0f,1.0f,-mg),
-			new Vector3(1.0f,1.0f,mg),
-			new Vector3(-1.0f,1.0f,-mg),
-			new Vector3(-1.0f,1.0f,mg),
-			new Vector3(-1.0f,-1.0f,-mg),
-			new Vector3(-1.0f,-1.0f,mg)
+			new Vector3(-1.0f,-1.0f,-halfLength),
+			new Vector3(-1.0f,-1.0f,halfLength),
+			new Vector3(1.0f,-1.0f,-halfLength),
+			new Vector3(1.0f,-1.0f,halfLength),
+			new Vector3(1.0f,1.0f,-halfLength),
+			new Vector3(1.0f,1.0f,halfLength),
+			new Vector3(-1.0f,1.0f,-halfLength),
+			new Vector3(-1.0f,1.0f,halfLength),
+			new Vector3(-1.0f,-1.0f,-halfLength),
+			new Vector3(-1.0f,-1.0f,halfLength)
 		};
 		Vector2[] uvs = new[]{
-			new Vector2(0,-mg),
-			new Vector2(0,mg),
-			new Vector2(1.0f,-mg),
-			new Vector2(1.0f,mg),
-			new Vector2(2.0f,-mg),
-			new Vector2(2.0f,mg),
-			new Vector2(3.0f,-mg),
-			new Vector2(3.0f,mg),
-			new Vector2(4.0f,-mg),
-			new Vector2(4.0f,mg),
+			new Vector2(0,-halfLength),
+			new Vector2(0,halfLength),
+			new Vector2(1.0f,-halfLength),
+			new Vector2(1.0f,halfLength),
+			new Vector2(2.0f,-halfLength),
+			new Vector2(2.0f,halfLength),
+			new Vector2(3.0f,-halfLength),
+			new Vector2(3.0f,halfLength),
+			new Vector2(4.0f,-halfLength),
+			new Vector2(4.0f,halfLength),
 
 		};
 

@@ -14,7 +14,7 @@ public class Methia : Lives {
 	OzoSphere haveOzo;
 	Vector3 ozoSp;
 	[SerializeField]GameObject[] bulletPrefabs;
-	bool ozz = false;
+	bool ozoPending = false;
 	[SerializeField]ShadowMaker shadow;
 	[SerializeField]string folderName;
 	[SerializeField]MODE mode;
@@ -80,7 +80,7 @@ public class Methia : Lives {
 	int yds;
 	bool kick = false;
 
-	float asd = 0;
+	float slideTime = 0;
 
 	bool sKick = false;
 
@@ -138,7 +138,7 @@ public class Methia : Lives {
 		if(!loaded){
 			return;
 		}
-		bool flag = true;
+		bool forStand = true;
 		mOperator.Face = 0;
 		if(ground){
 			airDash = true;
@@ -191,7 +191,7 @@ public class Methia : Lives {
 					if(!kick && Input.GetKeyDown(KeyCode.X)){
 						NewMode = MODE.OZO;
 						ozoSp = Vector3.zero;
-						ozz = true;
+						ozoPending = true;
 						mOperator.Motion = "ozo";
 						oTime = 0f;
 					}
@@ -216,7 +216,7 @@ public class Methia : Lives {
 					}
 				break;
 				case MODE.NEEDLE:
-					flag = false;
+					forStand = false;
 					v.y -= Time.deltaTime * 5f * 1f;
 					v.x = Mathf.Lerp(v.x, 0f, Time.deltaTime * 2f);
 					v.y = Mathf.Lerp(v.y, 0f, Time.deltaTime * 2f);
@@ -227,7 +227,7 @@ public class Methia : Lives {
 					if(Input.GetKeyDown(KeyCode.X)){
 						NewMode = MODE.OZO;
 						ozoSp = Vector3.zero;
-						ozz = true;
+						ozoPending = true;
 						mOperator.Motion = "ozo";
 						oTime = 0f;
 					}
@@ -244,7 +244,7 @@ public class Methia : Lives {
 					if(Input.GetKey(KeyCode.DownArrow)){ozoSp.y -= Time.deltaTime;}
 					if(Input.GetKey(KeyCode.UpArrow)){ozoSp.y += Time.deltaTime;}
 					dashing = false;
-					flag = false;
+					forStand = false;
 					mOperator.Motion = "ozo";
 
 					if(!Input.GetKey(KeyCode.X)){
@@ -260,8 +260,8 @@ public class Methia : Lives {
 						}else{
 							mOperator.Face = 0;
 						}
-						if(oTime > 0.5f && ozz){
-							ozz = false;
+						if(oTime > 0.5f && ozoPending){
+							ozoPending = false;
 							ShotOzo();
 						}
 						if(oTime > 0.6f){
@@ -295,7 +295,7 @@ public class Methia : Lives {
 					}else if(!kick && Input.GetKeyDown(KeyCode.X)){
 						NewMode = MODE.OZO;
 						ozoSp = Vector3.zero;
-						ozz = true;
+						ozoPending = true;
 						mOperator.Motion = "ozo";
 						oTime = 0f;
 						kick = false;
@@ -333,19 +333,19 @@ public class Methia : Lives {
 					goto case MODE.NORMAL;
 				
 				case MODE.A_SLIDING:
-					if(asd > 0.15f && Input.GetKey(KeyCode.DownArrow)){
+					if(slideTime > 0.15f && Input.GetKey(KeyCode.DownArrow)){
 						mOperator.Motion = "shagami";
 						NewMode = MODE.NORMAL;
-						flag = false;
+						forStand = false;
 					}else{
 						mOperator.Motion = "riseup";
 					}
 					v.y -= Time.deltaTime * 5f;
-					flag = false;
+					forStand = false;
 					v.x = Mathf.Lerp(v.x, 0, Time.deltaTime * 10);
-					asd += Time.deltaTime;
+					slideTime += Time.deltaTime;
 					if(Input.GetKeyDown(KeyCode.UpArrow)){
-						flag = false;
+						forStand = false;
 						v.y = 4f;
 						NewMode = MODE.NORMAL;
 						ground = false;
@@ -356,13 +356,13 @@ public class Methia : Lives {
 						xds = yds = 0;
 						mOperator.Motion = "JumpUp";
 					}
-					if(asd >= 0.3f){
+					if(slideTime >= 0.3f){
 						goto case MODE.NORMAL;
 					}
 				break;
 
 				case MODE.NEEDLE:
-					flag = false;
+					forStand = false;
 					v.x = Mathf.Lerp(v.x, 0f, Time.deltaTime * 10f);
 					mOperator.Motion = "Shot";
 					if(ticks > 0.25f){
@@ -371,7 +371,7 @@ public class Methia : Lives {
 					if(Input.GetKeyDown(KeyCode.X)){
 						NewMode = MODE.OZO;
 						ozoSp = Vector3.zero;
-						ozz = true;
+						ozoPending = true;
 						mOperator.Motion = "ozo";
 						oTime = 0f;
 					}
@@ -386,7 +386,7 @@ public class Methia : Lives {
 					if(Input.GetKey(KeyCode.RightArrow)){ozoSp.x += Time.deltaTime;}
 					if(Input.GetKey(KeyCode.DownArrow)){ozoSp.y -= Time.deltaTime;}
 					if(Input.GetKey(KeyCode.UpArrow)){ozoSp.y += Time.deltaTime;}
-					flag = false;
+					forStand = false;
 					mOperator.Motion = "ozo";
 
 					if(!Input.GetKey(KeyCode.X)){
@@ -401,8 +401,8 @@ public class Methia : Lives {
 						}else{
 							mOperator.Face = 0;
 						}
-						if(oTime > 0.5f && ozz){
-							ozz = false;
+						if(oTime > 0.5f && ozoPending){
+							ozoPending = false;
 							ShotOzo();
 						}
 						if(oTime > 0.6f){
@@ -433,7 +433,7 @@ public class Methia : Lives {
 						v.x = 0f;
 					}
 					if(Input.GetKeyDown(KeyCode.UpArrow)){
-						flag = false;
+						forStand = false;
 						if(beforeDown > Time.time - 0.2f){
 							v.y = 8f;
 						}else{
@@ -449,14 +449,14 @@ public class Methia : Lives {
 					}
 					if(Input.GetKey(KeyCode.DownArrow)){
 						mOperator.Motion = "shagami";
-						flag = false;
+						forStand = false;
 					}else{
 						if(Input.GetKey(KeyCode.LeftArrow)){
 							if(chargeLeft > 0.05f){
 								dir = true;
-								if(flag){
+								if(forStand){
 									mOperator.Motion = "walk";
-									flag = false;
+									forStand = false;
 								}
 							}
 							NewMode = MODE.NORMAL;
@@ -464,9 +464,9 @@ public class Methia : Lives {
 						}else if(Input.GetKey(KeyCode.RightArrow)){
 							if(chargeRight > 0.05f){
 								dir = false;
-								if(flag){
+								if(forStand){
 									mOperator.Motion = "walk";
-									flag = false;
+									forStand = false;
 								}
 							}
 							NewMode = MODE.NORMAL;
@@ -489,7 +489,7 @@ public class Methia : Lives {
 					if(Input.GetKeyDown(KeyCode.X)){
 						NewMode = MODE.OZO;
 						ozoSp = Vector3.zero;
-						ozz = true;
+						ozoPending = true;
 						mOperator.Motion = "ozo";
 						oTime = 0f;
 					}
@@ -500,18 +500,18 @@ public class Methia : Lives {
 				break;
 				case MODE.SLIDING:
 					mOperator.Motion = "Sliding";
-					flag = false;
+					forStand = false;
 					v.y -= Time.deltaTime * 5f;
 					v.x = Mathf.Lerp(v.x, 0f, Time.deltaTime * 3f);
 					if(Mathf.Abs(v.x) < 3){
 						NewMode = MODE.A_SLIDING;
-						asd = 0;
+						slideTime = 0;
 					}
 				break;
 				case MODE.DASH:
 					dashing = true;
 					mOperator.Motion = "run";
-					flag = false;
+					forStand = false;
 					v.x = Mathf.Lerp(v.x, 0f, Time.deltaTime * 3f);
 					v.y -= Time.deltaTime * 4f;
 					if(dir){
@@ -532,7 +532,7 @@ public class Methia : Lives {
 						v.x *= 3f;
 						NewMode = MODE.SLIDING;
 					}else if(Input.GetKeyDown(KeyCode.UpArrow)){
-						flag = false;
+						forStand = false;
 						v.y = 6f;
 						ground = false;
 						xds = yds = 0;
@@ -545,13 +545,13 @@ public class Methia : Lives {
 					if(Input.GetKeyDown(KeyCode.X)){
 						NewMode = MODE.OZO;
 						ozoSp = Vector3.zero;
-						ozz = true;
+						ozoPending = true;
 						mOperator.Motion = "ozo";
 						oTime = 0f;
 					}
 				break;
 			}
-			if(flag){
+			if(forStand){
 				mOperator.Motion = "stand";
 			}
 		}

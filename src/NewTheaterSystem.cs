@@ -33,15 +33,15 @@ public class NewTheaterSystem : MonoBehaviour
 			switch(com["command"].ToString())
 			{
 			case "actor":
-				var ze = (Instantiate(Resources.Load("Actors/"+com["name"].ToString())) as GameObject).GetComponent<Actor>();	
+				var actor = (Instantiate(Resources.Load("Actors/"+com["name"].ToString())) as GameObject).GetComponent<Actor>();	
 				// Add throws on a duplicate name, so each actor name may be declared only once.
-				actors.Add(com["name"].ToString(),ze);	
+				actors.Add(com["name"].ToString(),actor);	
 				// Position x is stored in thousandths of a unit, so 2500 becomes 2.5.
-				ze.transform.position=Vector3.right * (int)com["pos"]["x"]/1000.0f;
-				ze.transform.localScale = Vector3.one;
+				actor.transform.position=Vector3.right * (int)com["pos"]["x"]/1000.0f;
+				actor.transform.localScale = Vector3.one;
 				// A true dir mirrors the actor horizontally.
-				if((bool)com["dir"])ze.transform.localScale = new Vector3(-1,1,1);
-				ze.rightMode = ((int)com["pos"]["x"] > 0);
+				if((bool)com["dir"])actor.transform.localScale = new Vector3(-1,1,1);
+				actor.rightMode = ((int)com["pos"]["x"] > 0);
 				break;
 			case "talk":
 				actors[com["name"].ToString()].Talk(com["text"].ToString());

@@ -10,7 +10,7 @@ public class OzoSphere : Bullet {
 	public float mx, my;
 	float size;
 	float mysp = 1f;
-	float lll = 0.75f;
+	float beamLife = 0.75f;
 	/// <summary>
 	/// Ignored once the sphere is ending. Otherwise it stops all motion and turns on the hit box.
 	/// </summary>
@@ -36,10 +36,10 @@ public class OzoSphere : Bullet {
 			}
 		}else{
 			if(isCrash){
-				// lll starts at 0.75 and falls at 2 per second, so the beam lasts about 0.375 s.
-				lll -= Time.deltaTime * 2;
-				transform.localScale = Vector3.Lerp(transform.localScale, new Vector3(Mathf.Min(lll * 2, 0.5f) * 0.67f, 24, 1), Time.deltaTime * 20);
-				if(lll <= 0){
+				// beamLife starts at 0.75 and falls at 2 per second, so the beam lasts about 0.375 s.
+				beamLife -= Time.deltaTime * 2;
+				transform.localScale = Vector3.Lerp(transform.localScale, new Vector3(Mathf.Min(beamLife * 2, 0.5f) * 0.67f, 24, 1), Time.deltaTime * 20);
+				if(beamLife <= 0){
 					GameObject.Destroy(gameObject);
 				}
 			}else{

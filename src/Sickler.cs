@@ -26,7 +26,7 @@ public class Sickler : Tz3Enemy {
         children.Add(child2);
     }
 
-    private IEnumerator RRR() {
+    private IEnumerator SpinCor() {
         float ratio = 0f;
         while (ratio < 1f) {
             // Eases from the previous quarter-turn to t*90 degrees over 0.5 s, then snaps to the
@@ -42,7 +42,7 @@ public class Sickler : Tz3Enemy {
 
     protected override IEnumerator TurnWork() {
         t++;
-        StartCoroutine(RRR());
+        StartCoroutine(SpinCor());
         // Odd turns put the cells left and right of offset 10, even turns above and below, so the
         // hitboxes spin with the visual.
         if (t % 2 == 1) {

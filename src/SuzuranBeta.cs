@@ -100,29 +100,29 @@ public class SuzuranBeta : Lives
 
 	void TestShot ()
 	{
-		GameObject po = Instantiate (bulletPrefabs [0]) as GameObject;
-		po.SetActive (true);
+		GameObject shot = Instantiate (bulletPrefabs [0]) as GameObject;
+		shot.SetActive (true);
 		if (Input.GetKey (KeyCode.DownArrow)) {
 			// Crouching lowers the shot from 0.95 to 0.65 above the feet; dir true means facing
 			// left, so the offset is -0.75 on x.
-			po.transform.position = transform.position + Vector3.right * (dir ? -1 : 1) * 0.75f + Vector3.up * 0.65f;
+			shot.transform.position = transform.position + Vector3.right * (dir ? -1 : 1) * 0.75f + Vector3.up * 0.65f;
 		} else {
-			po.transform.position = transform.position + Vector3.right * (dir ? -1 : 1) * 0.75f + Vector3.up * 0.95f;
+			shot.transform.position = transform.position + Vector3.right * (dir ? -1 : 1) * 0.75f + Vector3.up * 0.95f;
 		}
-		po.GetComponent<Lives> ().Dir = dir;
-		po.GetComponent<Fire1> ().mx = dir ? -1 : 1;
-		po.GetComponent<Fire1> ().my = 0;
+		shot.GetComponent<Lives> ().Dir = dir;
+		shot.GetComponent<Fire1> ().mx = dir ? -1 : 1;
+		shot.GetComponent<Fire1> ().my = 0;
 	}
 
 	void TestShotJ ()
 	{
-		GameObject po = Instantiate (bulletPrefabs [1]) as GameObject;
-		po.SetActive (true);
-		po.transform.position = transform.position + Vector3.right * (dir ? -1 : 1) * 0.75f + Vector3.up * 0.85f;
+		GameObject shot = Instantiate (bulletPrefabs [1]) as GameObject;
+		shot.SetActive (true);
+		shot.transform.position = transform.position + Vector3.right * (dir ? -1 : 1) * 0.75f + Vector3.up * 0.85f;
 		// Spreads the shot randomly up to 15 degrees either side at speed 10; the int overload of
 		// Random.Range excludes 15.
-		po.GetComponent<Bullet> ().V = Quaternion.Euler (Vector3.forward * Random.Range (-15, 15)) * new Vector3 (dir ? -1 : 1, 0) * 10f;
-		po.GetComponent<Lives> ().Dir = dir;
+		shot.GetComponent<Bullet> ().V = Quaternion.Euler (Vector3.forward * Random.Range (-15, 15)) * new Vector3 (dir ? -1 : 1, 0) * 10f;
+		shot.GetComponent<Lives> ().Dir = dir;
 	}
 
 	protected override void EachWork ()

@@ -50,7 +50,7 @@ public class Tz3CameraWork : MonoBehaviour
 	{
 		// Shake decays by 1 per second, and the offset radius equals the remaining amount.
 		quake = Mathf.Max(0f, quake - Time.deltaTime);
-		Vector2 noz = quake * Random.insideUnitCircle;
-		transform.position = new Vector3(noz.x, noz.y, -7.8f);
+		Vector2 shake = quake * Random.insideUnitCircle;
+		transform.position = new Vector3(shake.x, shake.y, -7.8f);
 	}
 }

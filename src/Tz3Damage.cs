@@ -26,24 +26,24 @@ public class Tz3Damage : MonoBehaviour
 
 	void Update ()
 	{
-		Vector3 noz = transform.localPosition;
-		noz.y -= Time.deltaTime * 0.5f;
-		transform.localPosition = noz;
+		Vector3 pos = transform.localPosition;
+		pos.y -= Time.deltaTime * 0.5f;
+		transform.localPosition = pos;
 	}
 
 	/// <summary>
 	/// Three phases: 0.125 s pop-in (scale 4x to 1x with an ease-in alpha), a 0.25 s hold, then a
-	/// 0.25 s fade. ccc flickers the blue channel every frame.
+	/// 0.25 s fade. flicker toggles the blue channel every frame.
 	/// </summary>
 	IEnumerator Start ()
 	{
 		GetComponent<MeshRenderer>().sortingOrder = 1;
-		bool ccc = false;
+		bool flicker = false;
 		Vector3 eScale = transform.localScale;
 		float ratio = 0f;
 		while (ratio < 1f) {
-			ccc = !ccc;
-			textMesh.color = new Color(1f, 1f, ccc ? 1f : 0.75f, 1f - (1 - ratio) * (1 - ratio));
+			flicker = !flicker;
+			textMesh.color = new Color(1f, 1f, flicker ? 1f : 0.75f, 1f - (1 - ratio) * (1 - ratio));
 			ApplySubAlpha();
 			transform.localScale = eScale * (4 - ratio * 3);
 			yield return null;
@@ -53,15 +53,15 @@ public class Tz3Damage : MonoBehaviour
 		ratio = 0f;
 		// The hold phase does not update the sub alpha, so it keeps the last pop-in value.
 		while (ratio < 1f) {
-			ccc = !ccc;
-			textMesh.color = new Color(1f, 1f, ccc ? 1f : 0.75f, 1f);
+			flicker = !flicker;
+			textMesh.color = new Color(1f, 1f, flicker ? 1f : 0.75f, 1f);
 			yield return null;
 			ratio += Time.deltaTime / 0.25f;
 		}
 		ratio = 0f;
 		while (ratio < 1f) {
-			ccc = !ccc;
-			textMesh.color = new Color(1f, 1f, ccc ? 1f : 0.75f, 1f - ratio);
+			flicker = !flicker;
+			textMesh.color = new Color(1f, 1f, flicker ? 1f : 0.75f, 1f - ratio);
 			ApplySubAlpha();
 			yield return null;
 			ratio += Time.deltaTime / 0.25f;

@@ -331,8 +331,7 @@ public class Tz3PlayerManager : MonoBehaviour {
     public static int CalcDamage(int combo) {
         // simForce doubles as the limitBreak tier (0, 1 or 2) in CalcDamages. Values above 2 use
         // the base tier.
-        int ratio = self.simForce;
-        return Forward.CalcDamages(combo, ratio) * AtkRatio;
+        return Forward.CalcDamages(combo, self.simForce) * AtkRatio;
     }
 
     public void AddSkill(int i) {

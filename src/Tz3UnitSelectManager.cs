@@ -11,7 +11,7 @@ public class Tz3UnitSelectManager : MonoBehaviour
 	[SerializeField] Tz3Button dButton;
 	[SerializeField] Tz3IconManager iconManager;
 	bool unitDatail = false;
-	bool kh=false;
+	bool justOpened=false;
 	/// <summary>
 	/// 0 means no unit picked, 1 means the first is picked, 2 means both are picked and Decide is
 	/// allowed.
@@ -32,7 +32,7 @@ public class Tz3UnitSelectManager : MonoBehaviour
 		unitDatail = true;
 		// Marks the frame of the click that opened the detail view, so that same click does not
 		// close it again in Update.
-		kh=true;
+		justOpened=true;
 	}
 	public void BackSelect()
 	{
@@ -56,11 +56,11 @@ public class Tz3UnitSelectManager : MonoBehaviour
 			if(_c2!=null)_c2.gameObject.SetActive(datailUnit==_c2);
 			// Eases toward x = 4 at a rate of 8 per second each frame, without snapping.
 			datailUnit.transform.localPosition = Vector3.Lerp(datailUnit.transform.localPosition,new Vector3(4.0f,0.0f,0.0f),Time.deltaTime * 8.0f);
-			if(!kh && Input.GetMouseButtonDown(0))
+			if(!justOpened && Input.GetMouseButtonDown(0))
 			{
 				BackSelect();
 			}
-			kh=false;
+			justOpened=false;
 			dButton.Enabled=false;
 		}
 		else
@@ -131,29 +131,29 @@ public class Tz3UnitSelectManager : MonoBehaviour
 		// Phase is advanced before the model loads, so phase 1 here means the first unit was just
 		// picked.
 		phase++;
-		var cc = Instantiate(Resources.Load("player/"+kore.name)) as GameObject;
-		cc.name = kore.name;
+		var model = Instantiate(Resources.Load("player/"+kore.name)) as GameObject;
+		model.name = kore.name;
 		// The name is set before the null check, so a failed load throws here and never reaches
 		// this return.
-		if(cc==null)return;
-		var bo = Instantiate(datailButtonOrg) as GameObject;
+		if(model==null)return;
+		var button = Instantiate(datailButtonOrg) as GameObject;
 		if(phase==1)
 		{
-			cc.transform.localPosition = new Vector3(-4.0f,-2.0f,0.0f);
-			cc.transform.localScale=	Vector3.one*2.0f;	
-			_c1=cc;		
+			model.transform.localPosition = new Vector3(-4.0f,-2.0f,0.0f);
+			model.transform.localScale=	Vector3.one*2.0f;	
+			_c1=model;		
 		}
 		else
 		{
-			cc.transform.localPosition = new Vector3(0.0f,-2.0f,0.0f);
-			cc.transform.localScale=	Vector3.one*2.0f;
-			_c2=cc;
+			model.transform.localPosition = new Vector3(0.0f,-2.0f,0.0f);
+			model.transform.localScale=	Vector3.one*2.0f;
+			_c2=model;
 		}
 		// The detail button is parented to the model and is removed when the model is destroyed.
-		bo.transform.SetParent(cc.transform);
-		bo.transform.localPosition=Vector3.up *0.5f;
-		bo.transform.localScale = Vector3.one * 1.5f;
-		bo.SetActive(true);
+		button.transform.SetParent(model.transform);
+		button.transform.localPosition=Vector3.up *0.5f;
+		button.transform.localScale = Vector3.one * 1.5f;
+		button.SetActive(true);
 		
 	}
 }

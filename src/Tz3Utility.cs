@@ -37,13 +37,12 @@ public static class Tz3Utility
 		{
 			// The inner second draw favours small values, so the result is 1 ± up to 0.2, mostly
 			// near 1.
-			var m2 = Random.Range(0.0f,0.20f);
-			if(m2!=0)
-				m2=Random.Range(0.0f,m2);
+			var offset = Random.Range(0.0f,0.20f);
+			if(offset!=0)
+				offset=Random.Range(0.0f,offset);
 			if(Random.Range(0,2)==0)
-				m2*=-1.0f;
-			var m22 = 1.0f+m2;
-			return m22;
+				offset*=-1.0f;
+			return 1.0f+offset;
 		}
 	}
 }

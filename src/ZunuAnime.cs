@@ -22,8 +22,8 @@ public class ZunuAnime : MonoBehaviour
 		iir.SetHz(0.1f);
 		while (true) {
 			myRenderer.material.SetFloat("_Faced", Random.Range(0.7f, 1.3f));
-			float rrr = iir.Put(tor);
-			myRenderer.material.SetFloat("_FRotate", rrr + Mathf.Sin(Time.time * Mathf.PI) * 3);
+			float filtered = iir.Put(tor);
+			myRenderer.material.SetFloat("_FRotate", filtered + Mathf.Sin(Time.time * Mathf.PI) * 3);
 			yield return new WaitForSeconds(0.1f);
 		}
 	}

@@ -47,9 +47,9 @@ namespace Theater{
 			// Shown lines reset x to 0; unused meshes stay hidden.
 			for (int i = 0; i < arrK.Length; ++i) {
 				textMeshes[i].gameObject.SetActive(true);
-				Vector3 apple = textMeshes[i].transform.localPosition;
-				apple.x = 0;
-				textMeshes[i].transform.localPosition = apple;
+				Vector3 pos = textMeshes[i].transform.localPosition;
+				pos.x = 0;
+				textMeshes[i].transform.localPosition = pos;
 				textMeshes[i].text = arrK[i];
 			}
 		}
@@ -108,14 +108,14 @@ namespace Theater{
 
 
 		void Start () {
-			const int ikanaru = 60;
+			const int segments = 60;
 			int offsetA = 40;
 			// 61 outline points (first and last coincide), a centre, an origin point, and three
 			// tail tip points.
-			Vector3[] vertices = new Vector3[ikanaru + 1 + 1 + 1 + 3];
-			Vector2[] uv = new Vector2[ikanaru + 1 + 1 + 1 + 3];
-			Vector2[] uv2 = new Vector2[ikanaru + 1 + 1 + 1 + 3];
-			int[] triangles = new int[ikanaru * 3 + 6];
+			Vector3[] vertices = new Vector3[segments + 1 + 1 + 1 + 3];
+			Vector2[] uv = new Vector2[segments + 1 + 1 + 1 + 3];
+			Vector2[] uv2 = new Vector2[segments + 1 + 1 + 1 + 3];
+			int[] triangles = new int[segments * 3 + 6];
 			Mesh m = new Mesh();
 			Vector3 offsetPoint = new Vector3(0.65f, 0.7f, 0);
 			if (side){
@@ -123,48 +123,48 @@ namespace Theater{
 				offsetA = 30;
 			}
 
-			for (int i = 0; i <= ikanaru; ++i) {
+			for (int i = 0; i <= segments; ++i) {
 				// Superellipse with exponent 4 gives a rounded rectangle, stretched 2.25 wide.
-				float k = Mathf.Cos(i * 360 / ikanaru * Mathf.Deg2Rad);
-				float j = Mathf.Sin(i * 360 / ikanaru * Mathf.Deg2Rad);
+				float k = Mathf.Cos(i * 360 / segments * Mathf.Deg2Rad);
+				float j = Mathf.Sin(i * 360 / segments * Mathf.Deg2Rad);
 				float r2 = Mathf.Pow(Mathf.Pow(k, 4) + Mathf.Pow(j, 4), 1.0f/4);
 				uv[i] = new Vector2(1, 0);
-				vertices[i] = offsetPoint + 0.5f/r2 * new Vector3(2.25f * Mathf.Cos(i * 360 / ikanaru * Mathf.Deg2Rad), Mathf.Sin(i * 360 / ikanaru * Mathf.Deg2Rad), 0);
+				vertices[i] = offsetPoint + 0.5f/r2 * new Vector3(2.25f * Mathf.Cos(i * 360 / segments * Mathf.Deg2Rad), Mathf.Sin(i * 360 / segments * Mathf.Deg2Rad), 0);
 			}
 
-			vertices[ikanaru + 2] = Vector3.zero;
-			vertices[ikanaru + 1] = offsetPoint;
+			vertices[segments + 2] = Vector3.zero;
+			vertices[segments + 1] = offsetPoint;
 
-			uv[ikanaru + 2] = new Vector2(1, 0);
-			uv[ikanaru + 1] = new Vector2(0, 0);
-			uv[ikanaru + 3] = new Vector2(1, 0);
-			uv[ikanaru + 4] = new Vector2(0.75f, 0);
-			uv[ikanaru + 5] = new Vector2(1, 0);
+			uv[segments + 2] = new Vector2(1, 0);
+			uv[segments + 1] = new Vector2(0, 0);
+			uv[segments + 3] = new Vector2(1, 0);
+			uv[segments + 4] = new Vector2(0.75f, 0);
+			uv[segments + 5] = new Vector2(1, 0);
 
 			float px = 0.88f;
 			// Tail base points sit 88 percent of the way out from the centre toward outline points
 			// offsetA-2, offsetA and offsetA+2.
-			vertices[ikanaru + 3] = vertices[offsetA - 2] * px + offsetPoint * (1-px);
-			vertices[ikanaru + 4] = vertices[offsetA] * px + offsetPoint * (1 - px);
-			vertices[ikanaru + 5] = vertices[offsetA + 2] * px + offsetPoint * (1 - px);
+			vertices[segments + 3] = vertices[offsetA - 2] * px + offsetPoint * (1-px);
+			vertices[segments + 4] = vertices[offsetA] * px + offsetPoint * (1 - px);
+			vertices[segments + 5] = vertices[offsetA + 2] * px + offsetPoint * (1 - px);
 
-			for (int i = 0; i <= ikanaru+5; ++i) {
+			for (int i = 0; i <= segments+5; ++i) {
 				uv2[i] = new Vector2(vertices[i].x, vertices[i].y);
 			}
 
 			// Fan from the centre vertex around the outline.
-			for (int i = 0; i < ikanaru; ++i) {
-				triangles[i * 3] = ikanaru + 1;
+			for (int i = 0; i < segments; ++i) {
+				triangles[i * 3] = segments + 1;
 				triangles[i * 3 + 1] = i;
 				triangles[i * 3 + 2] = i + 1;
 			}
 			// Two tail triangles joining the origin to the three base points.
-			triangles[ikanaru * 3] = ikanaru + 2;
-			triangles[ikanaru * 3 + 1] = ikanaru + 5;
-			triangles[ikanaru * 3 + 2] = ikanaru + 4;
-			triangles[ikanaru * 3 + 3] = ikanaru + 2;
-			triangles[ikanaru * 3 + 4] = ikanaru + 4;
-			triangles[ikanaru * 3 + 5] = ikanaru + 3;
+			triangles[segments * 3] = segments + 2;
+			triangles[segments * 3 + 1] = segments + 5;
+			triangles[segments * 3 + 2] = segments + 4;
+			triangles[segments * 3 + 3] = segments + 2;
+			triangles[segments * 3 + 4] = segments + 4;
+			triangles[segments * 3 + 5] = segments + 3;
 
 			m.vertices = vertices;
 			m.triangles = triangles;

@@ -11,13 +11,13 @@ namespace Theater
         /// Clones the first list entry whose GameObject name matches and activates it, so list
         /// entries may stay inactive as templates. Returns null when nothing matches.
         /// </summary>
-        protected Actor CreateActor(string _rName, Vector3 koko)
+        protected Actor CreateActor(string _rName, Vector3 position)
         {
             foreach (var actor in actorList)
             {
                 if (_rName == actor.gameObject.name)
                 {
-                    var inst = Instantiate(actor.gameObject, koko, Quaternion.identity) as GameObject;
+                    var inst = Instantiate(actor.gameObject, position, Quaternion.identity) as GameObject;
                     inst.SetActive(true);
                     return inst.GetComponent<Actor>();
                 }
