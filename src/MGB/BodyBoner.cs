@@ -87,9 +87,9 @@ namespace MGB{
 				_Ratio = src.morphSrc.GetFloat ("_Ratio");
 				_Debug1 = src.morphSrc.GetFloat ("_Debug1");
 			}
-			Vector3[] abc = new Vector3[tate + 1];
-			Vector3[] abc2 = new Vector3[tate + 1];
-			Vector3[] abc3 = new Vector3[tate + 1];
+			Vector3[] rowRels = new Vector3[tate + 1];
+			Vector3[] spine = new Vector3[tate + 1];
+			Vector3[] spineCopy = new Vector3[tate + 1];
 			for (int i = 0; i <= tate; i++) {
 				// 交点が含まれる線分多すぎね?(2015/08/06)
 				int j = 0;
@@ -99,16 +99,16 @@ namespace MGB{
 				for (; j < 2; j++)if (debug_ip <= vdata[j + 1])break;
 				float v = (debug_ip- vdata[j]) / (vdata[j + 1] - vdata[j]);
 				var bv = GetBS(i);
-				abc2 [i] = bv;
+				spine [i] = bv;
 			}
 			// Two passes of a 0.25/0.5/0.25 blur smooth the kinks where bone segments meet; end
 			// rows repeat themselves as neighbours.
 			for (int j = 0; j < 2; j++) {
 				for (int i = 0; i <= tate; i++) {
-					abc3 [i] = abc2 [i];
+					spineCopy [i] = spine [i];
 				}
 				for (int i = 0; i <= tate; i++) {
-					abc2 [i] = abc3 [i] * 0.5f + abc3 [i==0?0:i-1] * 0.25f + abc3 [i==tate?tate:i+1] * 0.25f;
+					spine [i] = spineCopy [i] * 0.5f + spineCopy [i==0?0:i-1] * 0.25f + spineCopy [i==tate?tate:i+1] * 0.25f;
 				}
 			}
 			for (int i = 0; i <= tate; i++) {
@@ -116,10 +116,10 @@ namespace MGB{
 				float z = (float)i / tate;
 				for (; j < 6; j++)if (z <= vdata [j + 1])break;
 				float v = (z - vdata [j]) / (vdata [j + 1] - vdata [j]);
-				Vector3 bv = abc2 [i];
+				Vector3 bv = spine [i];
 				Quaternion q = Quaternion.Slerp (quaList [j], quaList [j + 1], v);
 				float ratio = Mathf.Lerp (ratioList [j], ratioList [j + 1], v);
-				abc [i] = Vector3.Lerp (rels[j], rels[j + 1], v);
+				rowRels [i] = Vector3.Lerp (rels[j], rels[j + 1], v);
 				Vector3 gv = Quaternion.AngleAxis (90f, Vector3.forward) * q * Vector3.forward * -(float)ratio;
 				for (int k = 0; k <= haba; k++) {
 					vertices [i * (haba + 1) + k] = gv * (k - haba / 2f) / (float)haba + (bv);
@@ -187,7 +187,7 @@ namespace MGB{
 					int n = i * (haba + 1) + j;
 
 					if (uL [n] < 0f)continue;
-					Vector3 dz = -abc[i];
+					Vector3 dz = -rowRels[i];
 					dz.y = (dz.y+0.15f)/1.5f;
 					dz.x = Mathf.Clamp(dz.x,-0.55f,0.55f);
 					dz.x+= Mathf.Sin(MGBStatics.Clock*1f + uv[n].x*60f)*0.02f;

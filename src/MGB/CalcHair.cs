@@ -19,8 +19,8 @@ namespace MGB{
 		Vector3[] bases;
 		Vector3[] rels;
 		float[] mags;
-		Vector3[] ppp = new Vector3[yoko * tate];
-		Vector3[] pppb = new Vector3[yoko * tate];
+		Vector3[] lags = new Vector3[yoko * tate];
+		Vector3[] lagsCopy = new Vector3[yoko * tate];
 		Mesh mesh;
 		Color32[] mpxls;
 		int mem_w, mem_h;
@@ -57,7 +57,7 @@ namespace MGB{
 					if (mags [vid] == 0)continue;
 					imax = Mathf.Max(imax,(int)(1000*Time.deltaTime*mags [vid]));
 					Vector3 p = morpher.Rel ((int)(750 * Time.deltaTime * mags [vid])); // 速度の算出ありき
-					ppp[vid] = p - Vector3.Scale(Vector3.right * 3 * Mathf.Max(0,-p.normalized.y+0.5f), rels[vid]) * 0.015f * (-masterFace.ihk);
+					lags[vid] = p - Vector3.Scale(Vector3.right * 3 * Mathf.Max(0,-p.normalized.y+0.5f), rels[vid]) * 0.015f * (-masterFace.ihk);
 				}
 			}
 			hencount = 0;
@@ -65,66 +65,66 @@ namespace MGB{
 			// depends on row parity because odd rows are shifted half a cell.
 			for (int n = 0; n < 4; n++) {
 				for (int k = 0; k < yoko * tate; k++) {
-					pppb[k] = ppp[k];
+					lagsCopy[k] = lags[k];
 				}
 				for (int j = 0; j < tate; j++) {
 					for (int i = 0; i < yoko; i++) {
 						int vid = j * yoko + i;
 						if (mags [vid] == 0)continue;
 						int sm = 3;
-						Vector3 pa = pppb[vid] * 3;
+						Vector3 pa = lagsCopy[vid] * 3;
 						if (j % 2 == 0) {
 							if (i > 0) {
 								sm++;
-								pa += pppb [vid-1];
+								pa += lagsCopy [vid-1];
 							}
 							if (i < yoko - 1) {
 								sm++;
-								pa += pppb [vid+1];
+								pa += lagsCopy [vid+1];
 							}
 							if (j > 0) {
 								sm++;
-								pa += pppb [vid - yoko];
+								pa += lagsCopy [vid - yoko];
 							}
 							if (j < tate - 1) {
 								sm++;
-								pa += pppb [vid + yoko];
+								pa += lagsCopy [vid + yoko];
 							}
 							if (i > 0 && j > 0) {
 								sm++;
-								pa += pppb [vid - yoko - 1];
+								pa += lagsCopy [vid - yoko - 1];
 							}
 							if (i > 0 && j < tate - 1) {
 								sm++;
-								pa += pppb [vid + yoko - 1];
+								pa += lagsCopy [vid + yoko - 1];
 							}
 						} else {
 							if (i > 0) {
 								sm++;
-								pa += pppb [vid-1];
+								pa += lagsCopy [vid-1];
 							}
 							if (i < yoko - 1) {
 								sm++;
-								pa += pppb [vid+1];
+								pa += lagsCopy [vid+1];
 							}
 							if (j > 0) {
 								sm++;
-								pa += pppb [vid - yoko];
+								pa += lagsCopy [vid - yoko];
 							}
 							if (j < tate - 1) {
 								sm++;
-								pa += pppb [vid + yoko];
+								pa += lagsCopy [vid + yoko];
 							}
 							if (i < yoko - 1 && j > 0) {
 								sm++;
-								pa += pppb [vid - yoko+1];
+								pa += lagsCopy [vid - yoko+1];
 							}
 							if (i < yoko - 1 && j < tate - 1) {
 								sm++;
-								pa += pppb [vid + yoko+1];
+								pa += lagsCopy [vid + yoko+1];
 							}
 						}
-						ppp [vid] = pa / sm;
+						lags [vid] = pa / sm;
 					}
 				}
 			}
@@ -132,10 +132,10 @@ namespace MGB{
 				for (int i = 0; i < yoko; i++) {
 					int vid = j * yoko + i;
 					if (mags[vid] == 0f)continue;
-					float newangle = Mathf.Atan2 (ppp [vid].x * -masterFace.ihk, ppp [vid].y) + resetangle;
+					float newangle = Mathf.Atan2 (lags [vid].x * -masterFace.ihk, lags [vid].y) + resetangle;
 					newangle += Mathf.Sin (MGBStatics.Clock) * 4f * 3.141592f/180f*0.5f + Mathf.Sin (mags[vid]*20f+MGBStatics.Clock*2f) * 0.5f * 3.141592f/180f;
 					Vector3 rels2 = new Vector3(rels[vid].x * Mathf.Cos(newangle) + rels[vid].y * Mathf.Sin(newangle),rels[vid].x * -Mathf.Sin(newangle)+rels[vid].y * Mathf.Cos(newangle),0);
-					rels2.y *= ppp [vid].magnitude / 0.4f; // 伸び
+					rels2.y *= lags [vid].magnitude / 0.4f; // 伸び
 					vertices[vid] = rels2 + bases[vid];
 					Vector3 ves = transform.TransformPoint (vertices [vid]);
 					// Points below world y -0.5 have half their depth removed, then the rest is

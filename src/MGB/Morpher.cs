@@ -51,8 +51,8 @@ namespace MGB{
 			// zero any positive x, rotate back.
 			if (limitter){
 				Vector3 app = (pos - transform.position) + 0.0f * MGBStatics.air * Time.deltaTime * 4.0f * (1.0f + 0.1f * Mathf.Sin(MGBStatics.Clock * 5.0f));
-				Vector3 uppp = seeLimitter.TransformVector(Vector3.right);
-				Quaternion kj = Quaternion.FromToRotation(Vector3.right, uppp);
+				Vector3 limitAxis = seeLimitter.TransformVector(Vector3.right);
+				Quaternion kj = Quaternion.FromToRotation(Vector3.right, limitAxis);
 				app = Quaternion.Inverse(kj) * app;
 				if (app.x > 0){ app.x = 0.0f; }
 				app = kj * app;
