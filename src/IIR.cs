@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// Plain filters (not components): nothing for a scene to set.
 /// <summary>
 /// First-order low-pass: each Put moves the held value the fraction hz (0..1) of the way to x.
 /// </summary>
