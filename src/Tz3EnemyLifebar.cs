@@ -15,7 +15,7 @@ public class Tz3EnemyLifebar:MonoBehaviour
 		to = a;
 		// r2 only catches up to r1 once the previous window has closed, so a burst of hits keeps
 		// showing the total loss.
-		if (Time.time < wait == false) {
+		if (Time.time >= wait) {
 			r2 = r1;
 		}
 		wait = Time.time + 1.25f;

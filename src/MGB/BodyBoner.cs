@@ -120,10 +120,10 @@ namespace MGB{
 				Quaternion q = Quaternion.Slerp (quaList [j], quaList [j + 1], v);
 				float ratio = Mathf.Lerp (ratioList [j], ratioList [j + 1], v);
 				rowRels [i] = Vector3.Lerp (rels[j], rels[j + 1], v);
-				Vector3 gv = Quaternion.AngleAxis (90f, Vector3.forward) * q * Vector3.forward * -(float)ratio;
+				Vector3 gv = Quaternion.AngleAxis (90f, Vector3.forward) * q * Vector3.forward * -ratio;
 				for (int k = 0; k <= haba; k++) {
-					vertices [i * (haba + 1) + k] = gv * (k - haba / 2f) / (float)haba + (bv);
-					nm [i * (haba + 1) + k] = ((gv * (k - haba / 2f) / (float)haba).normalized * (Mathf.Abs(k-haba)*1f/haba)).normalized;
+					vertices [i * (haba + 1) + k] = gv * (k - haba / 2f) / haba + (bv);
+					nm [i * (haba + 1) + k] = ((gv * (k - haba / 2f) / haba).normalized * (Mathf.Abs(k-haba)*1f/haba)).normalized;
 					uv [i * (haba + 1) + k] = new Vector2 ((k) / (haba * 2f) + 0.25f, (float)i / tate);
 					// Tightness falls by 2 across each half width, so the centre column keeps the
 					// wcs red value and the edges reach zero.
