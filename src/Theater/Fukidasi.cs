@@ -125,9 +125,9 @@ namespace Theater{
 
 			for (int i = 0; i <= segments; ++i) {
 				// Superellipse with exponent 4 gives a rounded rectangle, stretched 2.25 wide.
-				float k = Mathf.Cos(i * 360 / segments * Mathf.Deg2Rad);
-				float j = Mathf.Sin(i * 360 / segments * Mathf.Deg2Rad);
-				float r2 = Mathf.Pow(Mathf.Pow(k, 4) + Mathf.Pow(j, 4), 1.0f/4);
+				float cos = Mathf.Cos(i * 360 / segments * Mathf.Deg2Rad);
+				float sin = Mathf.Sin(i * 360 / segments * Mathf.Deg2Rad);
+				float r2 = Mathf.Pow(Mathf.Pow(cos, 4) + Mathf.Pow(sin, 4), 1.0f/4);
 				uv[i] = new Vector2(1, 0);
 				vertices[i] = offsetPoint + 0.5f/r2 * new Vector3(2.25f * Mathf.Cos(i * 360 / segments * Mathf.Deg2Rad), Mathf.Sin(i * 360 / segments * Mathf.Deg2Rad), 0);
 			}
